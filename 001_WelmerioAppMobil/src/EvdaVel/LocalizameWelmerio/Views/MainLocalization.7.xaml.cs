@@ -1,0 +1,18 @@
+using Microsoft.Maui.Controls;
+
+namespace Welmerio.App.Mobil.EvdaVel.LocalizameWelmerio.Views;
+
+[QueryProperty(nameof(SetStyleMap), "style")]
+[QueryProperty(nameof(ListRoutesPlannings), "RoutesPlannings")]
+public partial class MainLocalization : ContentPage 
+{
+    private sealed partial class PageState
+    {
+        /// <summary>
+        /// Explicit parameterless constructor that performs no initialization of its own.
+        /// </summary>
+        public PageState()
+        {
+        }
+    }
+}

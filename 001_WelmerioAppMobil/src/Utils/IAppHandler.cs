@@ -1,0 +1,6 @@
+namespace Welmerio.App.Mobil.Utils;
+
+public interface IAppHandler
+{
+	void OpenApp(string packageName);
+}
