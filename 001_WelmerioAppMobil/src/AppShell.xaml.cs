@@ -20,6 +20,7 @@ public partial class AppShell : Shell
         // root content.
         Routing.RegisterRoute(nameof(MainApp), typeof(MainApp));
         Routing.RegisterRoute(nameof(pageValidate), typeof(pageValidate));
+        Routing.RegisterRoute(nameof(pageInfo), typeof(pageInfo));
 
         //Localization
         Routing.RegisterRoute(nameof(MainLocalization), typeof(MainLocalization));

@@ -6,7 +6,6 @@ using Microsoft.Maui.Platform;
 using Plugin.LocalNotification;
 using System;
 using System.Runtime.CompilerServices;
-using static Android.Provider.CalendarContract;
 
 namespace Welmerio.App.Mobil;
 
@@ -231,6 +230,7 @@ public partial class MainApp : ContentPage
                 break;
 
             case 4:
+#if ANDROID
                 string paquete = "cl.tarjetavecino.com.welmerio.welmerio_app";
                 var context = Android.App.Application.Context;
 
@@ -253,6 +253,7 @@ public partial class MainApp : ContentPage
                     i.AddFlags(Android.Content.ActivityFlags.NewTask);
                     context.StartActivity(i);
                 }
+#endif
                 break;
         }
     }

@@ -281,7 +281,7 @@ namespace Welmerio.App.Mobil
         {
             try
             {
-                var response = await _httpClient.GetAsync("https://www.google.com");
+                var response = await _httpClient.GetAsync(Environment.GetEnvironmentVariable("CONNECTIVITY_PROBE_URL") ?? "https://www.google.com");
                 return response.IsSuccessStatusCode;
             }
             catch

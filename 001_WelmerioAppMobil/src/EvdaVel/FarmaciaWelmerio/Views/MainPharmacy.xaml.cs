@@ -553,8 +553,10 @@ public partial class MainPharmacy : ContentPage
         
         await SheeListProducts.CloseBottomSheet();
         await SheePharmacy.CloseBottomSheet();
+#if ANDROID
         if (Platform.CurrentActivity.CurrentFocus != null)
             Platform.CurrentActivity.HideKeyboard(Platform.CurrentActivity.CurrentFocus);
+#endif
     }
 
     private async void BtnCosmetic_Clicked(object sender, EventArgs e)

@@ -4,7 +4,6 @@ using Android;
 #endif
 using Acr.UserDialogs;
 using Welmerio.App.Mobil.Utils;
-using Welmerio.App.Mobil.Views.Profile;
 using Pharmacy.Artifact.Api;
 using Pharmacy.Artifact.Model;
 using System;

@@ -1,9 +1,8 @@
 using System.Collections.ObjectModel;
 using System.Threading;
 using Acr.UserDialogs;
+using CommunityToolkit.Maui.Views;
 using Welmerio.App.Controls;
-using Welmerio.App.Mobil.Control;
-using Welmerio.App.Mobil.State;
 using Welmerio.App.Mobil.Utils;
 using Localization.Artifact.Api;
 using Localization.Artifact.Model;
@@ -450,7 +449,7 @@ public partial class MainLocalization : ContentPage
                     Origin = routePlannings[0].RoutesPlanning.origin
                 })
                 .Where(data => (data.Distance < DistanceThreshold) &&
-                               ExtendedMethod.listNotificationMessages.All(item => item.pin != data.WHR)).ToList();
+                               ExtendedMethod.listNotificationMessages.All(item => item.WhereAboust != data.Name)).ToList();
 
             if (data is { Count: > 0 })
             {

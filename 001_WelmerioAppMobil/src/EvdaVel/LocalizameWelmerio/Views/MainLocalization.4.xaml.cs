@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using CommunityToolkit.Maui.Behaviors;
 using Localization.Artifact.Model;
 using Maui.GoogleMaps;

@@ -1,4 +1,3 @@
-using Welmerio.App.Mobil.EvdaVel.LocalizameWelmerio.ViewModel;
 using Welmerio.App.Mobil.Utils;
 using Maui.GoogleMaps;
 using Microsoft.Maui.Controls.Shapes;

@@ -1,96 +1,9 @@
-using Welmerio.App.Mobil.Controllers;
-using Welmerio.App.Mobil.Helper;
-using Welmerio.App.Mobil.EvdaVel.LocalizameWelmerio.ViewModels;
-using Welmerio.App.Mobil.ViewModels;
-using Welmerio.App.Repository.Api.Common;
-using Welmerio.App.Repository.Api.Service;
-using Welmerio.App.Repository.Model;
-using Localization.Artifact.Model;
-using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Devices;
-using Microsoft.Maui.Storage;
 
 namespace Welmerio.App.Mobil.EvdaVel.LocalizameWelmerio.Views;
 
-[QueryProperty(nameof(ListRoutesPlannings), "RoutesPlannings")]
-[QueryProperty(nameof(SetStyleMap), "style")]
 public partial class MainLocalization : ContentPage
 {
-MainLocalizationViewModel model;
-
-public MainLocalization()
-{
-    InitializeComponent();
-    
-    model = new MainLocalizationViewModel();
-    BindingContext = model;
-    this.ToolbarItems.Add(MenuToolbar);
-}
-
-protected override void OnAppearing()
-{
-  
-    // The first appearance stores "Original", so later reads always find a key.
-    if (!Preferences.ContainsKey("StyleMap"))
-    {
-        Preferences.Set("StyleMap","Original");
-    }
-    // Only the exact, case-sensitive value "Dark" gives the black background; any other stored
-    // value gives white.
-    if (!Preferences.Get("StyleMap",string.Empty).Equals("Dark"))
-    {
-        this.BackgroundColor = Microsoft.Maui.Graphics.Colors.White;
-     
-    }
-    else
-    {
-        this.BackgroundColor = Microsoft.Maui.Graphics.Colors.Black;
-        
-       
-    }
-    // Kept in step with the background choice above by using the same "Dark" comparison.
-    model.StyleNightMode=Preferences.Get("StyleMap",string.Empty).Equals("Dark");
-    // Runs on a thread-pool thread, so OnAppearing returns before the notification service is
-    // started or stopped; this repeats on every appearance.
-    Task.Run((() => VerifySOS()));
-}
-
-bool IsCountChange3Min()
-{
-    // The "as" cast gives null when ItemsSource is not a RegisterPlannigViewModel array, and that
-    // yields false.
-    var listPlanningRoute =  model.GetCurrentState.ItemsSource as RegisterPlannigViewModel[];
-    return listPlanningRoute != null && listPlanningRoute.Length == MaximumRoute;
-}
-
-void WindowBottomSheet_OnUserStateChanged(object? sender, BottomSheetStateChangedEventArgs e)
-{
-    // Other sheet states leave the list visibility as it was.
-    switch (e.NewState)
-    {
-            case BottomSheetState.Collapsed: ListPlanning.IsVisible = true;
-            break;
-            case BottomSheetState.FullExpanded: ListPlanning.IsVisible = false;
-            break;
-            case BottomSheetState.Hidden: ListPlanning.IsVisible = false;
-            break;
-    }
-}
-void VerifySOS()
-{
-    string sosToken=Preferences.Get("SosToken", string.Empty);
-    // A missing or empty token stops the service; any non-empty token starts it.
-    if (string.IsNullOrEmpty(sosToken)) StopServicesNotification(); else ActiveServicesNotification();
-}
-     void SetStyleMap( string styleMap)
-        {
-            // The "style" query value is applied as a JSON map style, and the page is always reset
-            // to light colors, whatever the stored StyleMap preference says.
-            this.mapsTest.SetStyleByJsonString(styleMap);
-            this.BackgroundColor = Colors.White;
-            model.StyleNightMode= false;
-        }
-
 DataTemplate CreateRepositoryItemTemplate()
 {
     return new DataTemplate(() =>
@@ -212,18 +125,5 @@ DataTemplate CreateRepositoryItemTemplate()
         layout.Children.Add(grid);
         return layout;
     });
-}
-
-void BtnDeleteRepository_OnClicked(object? sender, EventArgs e)
-{
-    if (sender is ImageButton imageButton)
-    {
-        var data=imageButton.BindingContext as ListRouteRepository;
-        
-        if(model.IsVisible)model.DeleteRepository(data.Id);
-        // Further taps are ignored from now on, even when no delete was made.
-        imageButton.InputTransparent = true;
-    }
- 
 }
 }

@@ -135,9 +135,17 @@ public partial class MainLocalization : ContentPage
     /// </summary>
     private double DistanceThreshold = 160d;
 
+    /// <summary>
+    /// The page last built, which the XAML's bindings take as their source.
+    /// </summary>
+    public static MainLocalization? Current { get; private set; }
+
     public MainLocalization()
     {
+        Current = this;
         InitializeComponent();
+        Resources["RoutePointTemplate"] = CreateRoutePointTemplate();
+        Resources["RepositoryItemTemplate"] = CreateRepositoryItemTemplate();
         BindingContext = this;
         InitializePinsAndRoutes();
         InitializeMapSettings();

@@ -1,4 +1,3 @@
-using Welmerio.App.Mobil.ViewsModels;
 using Pharmacy.Artifact.Api;
 using Pharmacy.Artifact.Model;
 using Maui.GoogleMaps;
