@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Welmerio.Server;
 using Xunit;
@@ -24,7 +25,24 @@ public sealed class ServerFixture : IAsyncLifetime
         Url = app.Urls.First() + "/";
         Environment.SetEnvironmentVariable("LOCALIZATION_API_URL", Url + "localization/");
         Environment.SetEnvironmentVariable("PHARMACY_API_URL", Url + "pharmacy/");
+        Environment.SetEnvironmentVariable("CONNECTIVITY_PROBE_URL", Url + "localization/routes/plannings");
+        Environment.SetEnvironmentVariable("WELMERIO_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
+        original = File.ReadAllText(DataFile);
     }
+
+    private string original = "";
+
+    /// <summary>
+    /// Changes the server's data until Restore; the next request sees the change.
+    /// </summary>
+    public void Edit(Action<JsonObject> change)
+    {
+        var data = JsonNode.Parse(File.ReadAllText(DataFile))!.AsObject();
+        change(data);
+        File.WriteAllText(DataFile, data.ToJsonString());
+    }
+
+    public void Restore() => File.WriteAllText(DataFile, original);
 
     public async Task DisposeAsync() => await app!.DisposeAsync();
 }

@@ -28,12 +28,13 @@ public sealed class Phone
     /// </summary>
     public static Phone Start()
     {
+        foreach (var popup in CommunityToolkit.Maui.Views.Popup.Shown) popup.Close();
         Essentials.Install();
         var ui = new UiDispatcher();
         DispatcherProvider.SetCurrent(ui);
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.NonPublic | BindingFlags.Static)!
             .Invoke(null, [(Func<bool>)(() => !ui.IsDispatchRequired), (Action<Action>)(action => ui.Dispatch(action))]);
-        var phone = new Phone(ui);
+        var phone = current = new Phone(ui);
         ui.Run(() =>
         {
             var app = Welmerio.App.Mobil.MauiProgram.CreateMauiApp();
@@ -42,6 +43,7 @@ public sealed class Phone
             phone.Application.Handler = new HostHandler(context);
             phone.Window = (Window)((IApplication)phone.Application).CreateWindow(new ActivationState(context));
             phone.Window.Handler = new HostHandler(context);
+            phone.Window.Page!.Handler = new HostHandler(context);
             return Task.FromResult(true);
         }).Wait();
         _ = phone.PresentLoop();
@@ -167,6 +169,8 @@ public sealed class Phone
         return screen;
     }
 
+    private static Phone? current;
+
     private Page? shellPage;
 
     /// <summary>
@@ -176,7 +180,7 @@ public sealed class Phone
     /// </summary>
     private async Task PresentLoop()
     {
-        while (true)
+        while (current == this)
         {
             await Ui.Run(() =>
             {
@@ -185,6 +189,7 @@ public sealed class Phone
                 var current = Shell.Current?.CurrentPage;
                 if (current is not null && current != shellPage)
                 {
+                    current.Handler ??= new HostHandler(Window.Handler!.MauiContext!);
                     if (shellPage is not null && HasNavigatedTo(shellPage))
                         Internal(shellPage, "SendNavigatedFrom", Create<NavigatedFromEventArgs>(current, NavigationType.Push), false);
                     if (!HasNavigatedTo(current))
@@ -236,10 +241,15 @@ public sealed class Phone
     }
 
     /// <summary>
-    /// Handler of the application and the window: it only carries the MAUI context.
+    /// Handler of the application, the window and its page: it only carries the MAUI context.
     /// </summary>
-    private sealed class HostHandler(IMauiContext context) : IElementHandler
+    private sealed class HostHandler(IMauiContext context) : IViewHandler
     {
+        public bool HasContainer { get; set; }
+        public object? ContainerView => null;
+        IView? IViewHandler.VirtualView => VirtualView as IView;
+        public Size GetDesiredSize(double widthConstraint, double heightConstraint) => Size.Zero;
+        public void PlatformArrange(Rect frame) { }
         public object? PlatformView => null;
         public IElement? VirtualView { get; private set; }
         public IMauiContext? MauiContext { get; private set; } = context;
