@@ -23,11 +23,19 @@ public sealed class UiDispatcher : IDispatcher, IDispatcherProvider
     /// </summary>
     public bool IsIdle => queue.Count == 0 && busy == 0;
 
+    /// <summary>
+    /// Whether it takes the action: a phone switched off runs nothing more.
+    /// </summary>
     public bool Dispatch(Action action)
     {
-        queue.Add(action);
-        return true;
+        try { return queue.TryAdd(action); }
+        catch (InvalidOperationException) { return false; }
     }
+
+    /// <summary>
+    /// Switches the UI thread off, as when the phone stand-in stops.
+    /// </summary>
+    public void Stop() => queue.CompleteAdding();
 
     public bool DispatchDelayed(TimeSpan delay, Action action)
     {

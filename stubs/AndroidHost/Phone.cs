@@ -28,6 +28,7 @@ public sealed class Phone
     /// </summary>
     public static Phone Start()
     {
+        current?.Ui.Stop();
         foreach (var popup in CommunityToolkit.Maui.Views.Popup.Shown) popup.Close();
         Essentials.Install();
         var ui = new UiDispatcher();
@@ -98,7 +99,7 @@ public sealed class Phone
         var drawn = new List<Element>();
         Screen.Draw(this, drawn);
         var target = words[1].Split('@');
-        var matches = drawn.Where(e => e.StyleId == target[0] || (e as Button)?.Text == target[0]).ToList();
+        var matches = drawn.Where(e => e.StyleId == target[0] || (e as Button)?.Text == target[0] || SemanticProperties.GetDescription(e) == target[0]).ToList();
         var element = matches.Count >= (target.Length > 1 ? int.Parse(target[1]) : 1)
             ? matches[(target.Length > 1 ? int.Parse(target[1]) : 1) - 1]
             : throw new ArgumentException($"No se ve {words[1]}");
@@ -150,7 +151,7 @@ public sealed class Phone
     /// </summary>
     public async Task Settle()
     {
-        for (var quiet = 0; quiet < 6;)
+        for (var quiet = 0; quiet < 10;)
         {
             await Task.Delay(50);
             quiet = Ui.IsIdle ? quiet + 1 : 0;

@@ -97,6 +97,8 @@ public static class Screen
     private static string? Describe(Element element)
     {
         var name = string.IsNullOrEmpty(element.StyleId) ? "" : $"[{element.StyleId}]";
+        if (name == "" && element is BindableObject view && SemanticProperties.GetDescription(view) is { Length: > 0 } description)
+            name = $"[{description}]";
         return element switch
         {
             Label label => $"Label{name} \"{label.Text ?? string.Concat(label.FormattedText?.Spans.Select(s => s.Text) ?? [])}\"",

@@ -433,6 +433,7 @@ public partial class MainLocalization
             var repositories = App.RouteRepository.GetItems();
             var listWhereabouts = App.WhereRepository.GetItems();
             routePlanningsRepository = [];
+            routePlanningsRepository.CollectionChanged += Repository_CollectionChanged;
             foreach (var repository in repositories)
             {
                 RoutesWhereabouts routeA = new()
