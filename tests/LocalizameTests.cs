@@ -15,9 +15,14 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         await phone.WaitFor("== pagePopupInfo");
         await phone.Do("tap BtnClose");
         await phone.Do("tap btnApp");
-        await phone.WaitFor("bus_universitario");
+        arrival = await phone.WaitFor("bus_universitario");
         return phone;
     }
+
+    /// <summary>
+    /// The screen when the buses were first pinned.
+    /// </summary>
+    private static string arrival = "";
 
     private static async Task<string> Follow(Phone phone, params int[] routes)
     {
@@ -33,7 +38,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
     public async Task AllBuses_ArePinnedWhereTheServerSays_AndGlideWhenTheyMove()
     {
         var phone = await OpenLocalizame();
-        var screen = phone.Show();
+        var screen = arrival;
         Assert.Contains("pin \"ABCD12 | En Curso\" (-33.1902, -70.6675) bus_educacion", screen);
         Assert.Contains("pin \"EFGH34 | Detenido\" (-33.1985, -70.6630) bus_salud", screen);
         Assert.Contains("anillos 3", screen);

@@ -61,7 +61,7 @@ public sealed class Phone
     /// </summary>
     public async Task<string> Do(string command)
     {
-        var words = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        var words = command.Trim().Split(' ', command.Trim().StartsWith("tap ") ? 2 : 3, StringSplitOptions.RemoveEmptyEntries);
         switch (words.FirstOrDefault())
         {
             case "wait":
@@ -147,11 +147,13 @@ public sealed class Phone
     }
 
     /// <summary>
-    /// Waits until the app has done what it was doing: its UI thread stays idle for a while.
+    /// Waits until the app has done what it was doing: its UI thread stays idle for half a second,
+    /// or three seconds have passed.
     /// </summary>
     public async Task Settle()
     {
-        for (var quiet = 0; quiet < 10;)
+        var until = DateTime.Now.AddSeconds(3);
+        for (var quiet = 0; quiet < 10 && DateTime.Now < until;)
         {
             await Task.Delay(50);
             quiet = Ui.IsIdle ? quiet + 1 : 0;
@@ -198,10 +200,22 @@ public sealed class Phone
                     shellPage = current;
                 }
                 Shell.Current?.CurrentPage?.SendAppearing();
+                if (Visible is { } visible) Scrollers(visible);
                 return Task.FromResult(true);
             });
             await Task.Delay(50);
         }
+    }
+
+    /// <summary>
+    /// Gives each scroll view on screen a handler, which answers its requests to scroll.
+    /// </summary>
+    private void Scrollers(Element element)
+    {
+        if (element is ScrollView { Handler: null } scroll)
+            scroll.Handler = new HostHandler(Window.Handler!.MauiContext!);
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+            Scrollers(child);
     }
 
     private static bool HasNavigatedTo(Page page) =>
@@ -257,7 +271,17 @@ public sealed class Phone
         public void SetMauiContext(IMauiContext mauiContext) => MauiContext = mauiContext;
         public void SetVirtualView(IElement view) => VirtualView = view;
         public void UpdateValue(string property) { }
-        public void Invoke(string command, object? args = null) { }
+        /// <summary>
+        /// A scroll view's request to scroll is done at once.
+        /// </summary>
+        public void Invoke(string command, object? args = null)
+        {
+            if (VirtualView is ScrollView scroll && args is ScrollToRequest request)
+            {
+                scroll.SetScrolledPosition(request.HorizontalOffset, request.VerticalOffset);
+                ((IScrollView)scroll).ScrollFinished();
+            }
+        }
         public void DisconnectHandler() { }
     }
 }

@@ -110,6 +110,7 @@ public static class Screen
             ProgressBar bar => $"ProgressBar{name} {bar.Progress:0.##}",
             Map map => $"Map{name} cámara ({map.Camera.Target.Latitude:0.0000}, {map.Camera.Target.Longitude:0.0000}) zoom {map.Camera.Zoom:0.#} inclinación {map.Camera.Tilt:0} estilo {map.MapStyle?.JsonStyle.Length ?? 0} tráfico {(map.IsTrafficEnabled ? "sí" : "no")} anillos {map.Circles.Count}",
             ItemsView list => $"List{name} {Items(list).Count} elementos",
+            Border { BackgroundColor: { } color } => $"Border{name} fondo {color.ToArgbHex()}",
             _ when name != "" => $"{element.GetType().Name}{name}",
             _ => null
         };

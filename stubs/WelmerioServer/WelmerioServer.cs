@@ -98,8 +98,8 @@ public static class WelmerioServer
             }
             else
             {
-                var wanted = (types ?? "0").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
-                if (!wanted.Contains(0))
+                var wanted = (types ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+                if (wanted.Count > 0 && !wanted.Contains(0))
                     products = products.Where(p => wanted.Contains((int)p["id_type"]!));
             }
             var found = products.ToList();
