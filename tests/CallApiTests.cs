@@ -6,7 +6,7 @@ using PharmacyApi = Pharmacy.Artifact.Api.CallApi;
 
 namespace Welmerio.Tests;
 
-public class CallApiTests(ServerFixture server) : IClassFixture<ServerFixture>
+public class CallApiTests : IClassFixture<ServerFixture>
 {
     [Theory]
     [InlineData("9", true)]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Welmerio.Tests;
 
-public class FarmaciaTests(ServerFixture server) : IClassFixture<ServerFixture>
+public class FarmaciaTests : IClassFixture<ServerFixture>
 {
     private static async Task<Phone> OpenFarmacia()
     {
