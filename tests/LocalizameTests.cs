@@ -71,7 +71,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
             await phone.Do("tap BtnClose");
             await phone.Do("tap btnApp");
             var screen = await phone.WaitFor("Servicios Completados");
-            Assert.Contains("[alerta] Servicios Completados: No hay servicios de rutas programadas para este Horario.", screen);
+            Assert.True(screen.Contains("[alerta] Servicios Completados: No hay servicios de rutas programadas para este Horario."), screen);
             Assert.DoesNotContain("[cargando]", screen);
         }
         finally

@@ -45,6 +45,12 @@ public sealed class Phone
             phone.Window = (Window)((IApplication)phone.Application).CreateWindow(new ActivationState(context));
             phone.Window.Handler = new HostHandler(context);
             phone.Window.Page!.Handler = new HostHandler(context);
+            // Each page and scroll view gets its handler as soon as it joins the window.
+            phone.Window.DescendantAdded += (_, e) =>
+            {
+                if (e.Element is Page { Handler: null } or ScrollView { Handler: null })
+                    ((VisualElement)e.Element).Handler = new HostHandler(context);
+            };
             return Task.FromResult(true);
         }).Wait();
         _ = phone.PresentLoop();
@@ -192,7 +198,6 @@ public sealed class Phone
                 var current = Shell.Current?.CurrentPage;
                 if (current is not null && current != shellPage)
                 {
-                    current.Handler ??= new HostHandler(Window.Handler!.MauiContext!);
                     if (shellPage is not null && HasNavigatedTo(shellPage))
                         Internal(shellPage, "SendNavigatedFrom", Create<NavigatedFromEventArgs>(current, NavigationType.Push), false);
                     if (!HasNavigatedTo(current))
@@ -200,22 +205,10 @@ public sealed class Phone
                     shellPage = current;
                 }
                 Shell.Current?.CurrentPage?.SendAppearing();
-                if (Visible is { } visible) Scrollers(visible);
                 return Task.FromResult(true);
             });
             await Task.Delay(50);
         }
-    }
-
-    /// <summary>
-    /// Gives each scroll view on screen a handler, which answers its requests to scroll.
-    /// </summary>
-    private void Scrollers(Element element)
-    {
-        if (element is ScrollView { Handler: null } scroll)
-            scroll.Handler = new HostHandler(Window.Handler!.MauiContext!);
-        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
-            Scrollers(child);
     }
 
     private static bool HasNavigatedTo(Page page) =>
