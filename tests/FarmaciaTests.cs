@@ -51,8 +51,9 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         Assert.Contains("Border[BrdMedecinessB] fondo #D2F0DB", screen);
         Assert.Contains("List[CollectionViewData] 5 elementos", screen);
         await phone.Do("end CollectionViewData");
+        await phone.WaitFor("List[CollectionViewData] 10 elementos");
         await phone.Do("end CollectionViewData");
-        Assert.Contains("List[CollectionViewData] 11 elementos", await phone.Do("end CollectionViewData"));
+        Assert.Contains("List[CollectionViewData] 11 elementos", await phone.WaitFor("List[CollectionViewData] 11 elementos"));
         Assert.Contains("List[CollectionViewData] 11 elementos", await phone.Do("end CollectionViewData"));
 
         await phone.Do("tap foodB");
@@ -130,7 +131,8 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         Assert.Contains("List[CollectionViewData] 5 elementos", screen);
         Assert.True(DeviceDisplay.Current.KeepScreenOn);
 
-        Assert.Contains("List[CollectionViewData] 10 elementos", await phone.Do("end CollectionViewData"));
+        await phone.Do("end CollectionViewData");
+        Assert.Contains("List[CollectionViewData] 10 elementos", await phone.WaitFor("List[CollectionViewData] 10 elementos"));
         await phone.Do("tap hygieneB");
         Assert.Contains("Total Productos Seleccionados (3)", await phone.WaitFor("Total Productos Seleccionados (3)"));
         await phone.Do("type SearchProducts jabon");

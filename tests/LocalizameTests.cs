@@ -137,6 +137,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         Assert.Contains("BottomSheet[SheetWhereabouts]", screen);
         Assert.Contains("Label \"Los Aromos\"", screen);
         await phone.Do("tap btnDeleteRepository");
+        await phone.WaitFor("List[CollectionViewRepository] 0 elementos", 3);
         Assert.Empty(new dbRepository<WhereaboutsRepository>().GetItems());
         Assert.Empty(new dbRepository<RoutesPlanningRepository>().GetItems());
     }
