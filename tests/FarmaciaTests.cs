@@ -31,7 +31,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
 
         Assert.Contains("sectionA/info1.jpg", await phone.WaitFor("sectionA/info1.jpg", 20));
 
-        Assert.Contains("[alerta] Inicio: ¿Deseas Salir de Farmacia Welmerio?", await phone.Do("tap alertew"));
+        Assert.Contains("[alerta] Inicio: ¿Deseas Salir de Farmacia Welmerio?", await phone.Do("tap alertew", "[alerta] Inicio: ¿Deseas Salir de Farmacia Welmerio?"));
         await phone.Do("answer yes");
         Assert.DoesNotContain("== MainPharmacy", await phone.WaitFor("== MainApp", 3));
     }
@@ -44,7 +44,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         var screen = await phone.WaitFor("Total Productos Encontrados (3)", 5);
         Assert.Contains("List[CollectionViewData] 3 elementos", screen);
         Assert.Contains("Label \"SEDA DENTAL 50 M\"", screen);
-        Assert.Equal("", (await phone.Do("tap BtnCancel")).Split('\n').First(l => l.Contains("Entry[SearchProducts]")).Split('"')[1]);
+        Assert.Contains("Entry[SearchProducts] \"\"", await phone.Do("tap BtnCancel", "Entry[SearchProducts] \"\""));
 
         screen = await phone.Do("tap BtnMedicines");
         screen = await phone.WaitFor("Total Productos Seleccionados (11)");
@@ -54,7 +54,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         await phone.WaitFor("List[CollectionViewData] 10 elementos");
         await phone.Do("end CollectionViewData");
         Assert.Contains("List[CollectionViewData] 11 elementos", await phone.WaitFor("List[CollectionViewData] 11 elementos"));
-        Assert.Contains("List[CollectionViewData] 11 elementos", await phone.Do("end CollectionViewData"));
+        Assert.Contains("List[CollectionViewData] 11 elementos", await phone.Do("end CollectionViewData", "List[CollectionViewData] 11 elementos"));
 
         await phone.Do("tap foodB");
         screen = await phone.WaitFor("Total Productos Seleccionados (3)");
@@ -63,7 +63,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
 
         await phone.Do("tap BtnProducts");
         Assert.Contains("Total Productos Seleccionados (30)", await phone.WaitFor("Total Productos Seleccionados (30)"));
-        Assert.DoesNotContain("SheeListProducts", await phone.Do("tap BtnCerrarTab"));
+        Assert.DoesNotContain("SheeListProducts", await phone.Do("tap BtnCerrarTab", "SheeListProducts", present: false));
     }
 
     [Fact]
@@ -93,7 +93,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         Assert.Contains("pin \"Farmacia Comunal Norte\" (-33.1841, -70.6536)", screen);
         Assert.Contains("pin \"Farmacia Comunal Welmerio\" (-33.2061, -70.6704)", screen);
         await phone.Do("tap Pharmacy");
-        Assert.DoesNotContain("SheePharmacy", await phone.Do("wait 0.5"));
+        Assert.DoesNotContain("SheePharmacy", await phone.Do("wait 0.5", "SheePharmacy", present: false));
     }
 
     [Fact]
@@ -106,7 +106,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         screen = await phone.WaitFor("LORATADINA");
         Assert.Contains("Label[LabelName] \"CREMA HIDRATANTE 200 ML\"", await phone.WaitFor("CREMA HIDRATANTE"));
 
-        await phone.Do("tap BtnBack");
+        await phone.Do("tap BtnBack", "== MainPharmacy");
         await phone.Do("type SearchProducts omeprazol");
         await phone.WaitFor("Total Productos Encontrados (1)", 5);
         await phone.Do("tap Ver producto");
@@ -117,7 +117,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
 
         await phone.Do("tap ProductRelational@1");
         Assert.Contains("Label[LabelName] \"PARACETAMOL 500 MG X 16\"", await phone.WaitFor("Label[LabelName] \"PARACETAMOL"));
-        Assert.Contains("== pageProduct", await phone.Do("tap BtnShare"));
+        Assert.Contains("== pageProduct", await phone.Do("tap BtnShare", "== pageProduct"));
     }
 
     [Fact]

@@ -98,7 +98,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         Assert.Contains(notified, n => n.EndsWith("se encuentra a 108 Metros del punto Calle Larga"));
         Assert.Contains("Label[badge_number] \"2\"", phone.Show());
 
-        screen = await phone.Do("tap alert");
+        screen = await phone.Do("tap alert", "== pagePopupNotifications");
         Assert.Contains("== pagePopupNotifications", screen);
         Assert.Contains("llamado [Los Aromos] a una Distancia aproximada de [145]", screen);
     }
@@ -124,16 +124,16 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         var phone = await OpenLocalizame();
         await Follow(phone, 2);
         await phone.WaitFor("pin \"CESFAM\"");
-        await phone.Do("tap mobil");
-        Assert.Contains("[alerta] Guardado en Favoritos", await phone.Do("tap btnSave@1"));
+        await phone.Do("tap mobil", "BottomSheet[SheetRoutes]");
+        Assert.Contains("[alerta] Guardado en Favoritos", await phone.Do("tap btnSave@1", "[alerta] Guardado en Favoritos"));
         await phone.Do("answer yes");
-        await phone.Do("tap btnSave@2");
+        await phone.Do("tap btnSave@2", "[alerta] Guardado en Favoritos");
         await phone.Do("answer yes");
         await phone.Do("tap btnSave@2");
         Assert.Equal(new[] { "Los Aromos" }, new dbRepository<WhereaboutsRepository>().GetItems().Select(w => w.name));
         Assert.Single(new dbRepository<RoutesPlanningRepository>().GetItems());
 
-        var screen = await phone.Do("tap btnWhereaboutSeup");
+        var screen = await phone.Do("tap btnWhereaboutSeup", "BottomSheet[SheetWhereabouts]");
         Assert.Contains("BottomSheet[SheetWhereabouts]", screen);
         Assert.Contains("Label \"Los Aromos\"", screen);
         await phone.Do("tap btnDeleteRepository");
@@ -152,13 +152,13 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         var before = LocalNotificationCenter.Current.Shown.Count;
 
         var phone = await OpenLocalizame();
-        var screen = await phone.Do("tap mobil");
+        var screen = await phone.Do("tap mobil", "BottomSheet[SheetWhereabouts]");
         Assert.Contains("BottomSheet[SheetWhereabouts]", screen);
         Assert.Contains("Label \"Los Aromos\"", screen);
         await Task.Delay(6000);
         Assert.Contains(Notified(before), n => n.EndsWith("se encuentra a 145 Metros del punto Los Aromos"));
 
-        Assert.Contains("[alerta] Mis Favoritos: Se borrarán todos sus favoritos.", await phone.Do("tap btnDeleteAll"));
+        Assert.Contains("[alerta] Mis Favoritos: Se borrarán todos sus favoritos.", await phone.Do("tap btnDeleteAll", "[alerta] Mis Favoritos: Se borrarán todos sus favoritos."));
         await phone.Do("answer yes");
         Assert.Empty(new dbRepository<WhereaboutsRepository>().GetItems());
         Assert.Empty(new dbRepository<RoutesPlanningRepository>().GetItems());
@@ -173,8 +173,8 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         var phone = await OpenLocalizame();
         await Follow(phone, 2);
         await phone.WaitFor("pin \"CESFAM\"");
-        await phone.Do("tap mobil");
-        Assert.Contains("[alerta] Favoritos: Excede la cantidad permitida", await phone.Do("tap btnSave@1"));
+        await phone.Do("tap mobil", "BottomSheet[SheetRoutes]");
+        Assert.Contains("[alerta] Favoritos: Excede la cantidad permitida", await phone.Do("tap btnSave@1", "[alerta] Favoritos: Excede la cantidad permitida"));
         Assert.Equal(11, new dbRepository<WhereaboutsRepository>().GetItems().Count);
         new dbRepository<WhereaboutsRepository>().DeleteAll();
     }
@@ -184,26 +184,27 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
     {
         var phone = await OpenLocalizame();
         var styles = new HashSet<string>();
+        var style = System.Text.RegularExpressions.Regex.Match(phone.Show(), @"estilo \d+").Value;
         for (var i = 0; i < 3; i++)
-            styles.Add(System.Text.RegularExpressions.Regex.Match(await phone.Do("tap theme"), @"estilo \d+").Value);
+            styles.Add(style = System.Text.RegularExpressions.Regex.Match(await phone.Do("tap theme", style, present: false), @"estilo \d+").Value);
         Assert.Equal(3, styles.Count);
-        Assert.Contains("tráfico no", await phone.Do("tap traffic"));
-        Assert.Contains("inclinación 60", await phone.Do("tap Logo"));
+        Assert.Contains("tráfico no", await phone.Do("tap traffic", "tráfico no"));
+        Assert.Contains("inclinación 60", await phone.Do("tap Logo", "inclinación 60"));
         await phone.Do("tap panoramic");
         Assert.Contains("inclinación 0", await phone.WaitFor("inclinación 0", 3));
 
-        Assert.Contains("ImageButton[sound] (sound_not.png)", await phone.Do("tap sound"));
+        Assert.Contains("ImageButton[sound] (sound_not.png)", await phone.Do("tap sound", "ImageButton[sound] (sound_not.png)"));
         Assert.False(Essentials.Preferences.Get("sound", true));
         await phone.Do("tap sound");
 
-        Assert.Contains("pin \"Mi Localización\" (-33.1950, -70.6700)", await phone.Do("tap location"));
-        Assert.DoesNotContain("Mi Localización", await phone.Do("tap location"));
+        Assert.Contains("pin \"Mi Localización\" (-33.1950, -70.6700)", await phone.Do("tap location", "pin \"Mi Localización\" (-33.1950, -70.6700)"));
+        Assert.DoesNotContain("Mi Localización", await phone.Do("tap location", "Mi Localización", present: false));
         await phone.Do("gps off");
-        Assert.Contains("[alerta] Ubicación no disponible", await phone.Do("tap location"));
+        Assert.Contains("[alerta] Ubicación no disponible", await phone.Do("tap location", "[alerta] Ubicación no disponible"));
         await phone.Do("answer yes");
         await phone.Do("gps -33.1950 -70.6700");
 
-        Assert.Contains("[alerta] Inicio: ¿Deseas Salir de Localízame Welmerio?", await phone.Do("tap Salir"));
+        Assert.Contains("[alerta] Inicio: ¿Deseas Salir de Localízame Welmerio?", await phone.Do("tap Salir", "[alerta] Inicio: ¿Deseas Salir de Localízame Welmerio?"));
         await phone.Do("answer yes");
         Assert.DoesNotContain("== MainLocalization", await phone.WaitFor("== MainApp", 3));
     }

@@ -24,7 +24,7 @@ public class StartTests(ServerFixture server) : IClassFixture<ServerFixture>
 
         await phone.Do("tap ImgWelmerio");
         await phone.Do("tap btnApp");
-        Assert.Contains("https://www.municipio.example/tramites", Essentials.Launcher.Opened);
+        Assert.True(await PhoneExtensions.Until(() => Essentials.Launcher.Opened.Contains("https://www.municipio.example/tramites")));
     }
 
     [Fact]
@@ -38,7 +38,7 @@ public class StartTests(ServerFixture server) : IClassFixture<ServerFixture>
             Assert.DoesNotContain("GridCapa", screen);
 
             await phone.Do("tap btnUpdate");
-            Assert.Contains("market://details?id=cl.welmerio.somos.todos.runtime", Essentials.Launcher.Opened);
+            Assert.True(await PhoneExtensions.Until(() => Essentials.Launcher.Opened.Contains("market://details?id=cl.welmerio.somos.todos.runtime")));
 
             await phone.Do("tap btnContinue");
             Assert.Contains("== pagePopupInfo", await phone.WaitFor("== pagePopupInfo"));
@@ -58,7 +58,7 @@ public class StartTests(ServerFixture server) : IClassFixture<ServerFixture>
         {
             var phone = Phone.Start();
             Assert.Contains("[alerta] Conexión limitada", await phone.WaitFor("Conexión limitada"));
-            Assert.Contains("[alerta] Reintentar", await phone.Do("answer yes"));
+            Assert.Contains("[alerta] Reintentar", await phone.Do("answer yes", "[alerta] Reintentar"));
 
             Environment.SetEnvironmentVariable("CONNECTIVITY_PROBE_URL", probe);
             Assert.Contains("== pagePopupInfo", (await phone.Do("answer yes")) + await phone.WaitFor("== pagePopupInfo"));

@@ -167,13 +167,14 @@ public sealed class Phone
     }
 
     /// <summary>
-    /// Waits until the screen shows the text, at most the given seconds; gives the screen then.
+    /// Waits until the screen shows the text (or, with present false, no longer shows it), at most
+    /// the given seconds; gives the screen then.
     /// </summary>
-    public async Task<string> WaitFor(string text, double seconds = 10)
+    public async Task<string> WaitFor(string text, double seconds = 10, bool present = true)
     {
         var until = DateTime.Now.AddSeconds(seconds);
         string screen;
-        while (!(screen = Show()).Contains(text) && DateTime.Now < until)
+        while ((screen = Show()).Contains(text) != present && DateTime.Now < until)
             await Task.Delay(100);
         return screen;
     }
