@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Welmerio.Tests;
 
-public class UtilsTests : IClassFixture<ServerFixture>
+public class UtilsTests
 {
     [Fact]
     public void CustomNumberFormat_WritesPesosWithDots_AndPassesOthersThrough()
@@ -27,7 +27,7 @@ public class UtilsTests : IClassFixture<ServerFixture>
     [Fact]
     public async Task PinAnimator_ReachesTheTarget_AndANewerMoveCancelsTheOlder()
     {
-        Phone.Start();
+        UiDispatcher.Install();
         var animator = new PinAnimator();
         var pin = new Pin { Position = new Position(-33.19, -70.67) };
 

@@ -1,6 +1,7 @@
 // Stand-in for the phone's UI thread: one thread that runs what is dispatched to it, in order, and
 // real timers that tick on it.
 using System.Collections.Concurrent;
+using System.Reflection;
 
 namespace Welmerio.AndroidHost;
 
@@ -14,6 +15,18 @@ public sealed class UiDispatcher : IDispatcher, IDispatcherProvider
     {
         thread = new Thread(Run) { IsBackground = true, Name = "UI" };
         thread.Start();
+    }
+
+    /// <summary>
+    /// Makes a new UI thread the app's: MAUI's dispatchers and Essentials' MainThread run on it.
+    /// </summary>
+    public static UiDispatcher Install()
+    {
+        var ui = new UiDispatcher();
+        DispatcherProvider.SetCurrent(ui);
+        typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.NonPublic | BindingFlags.Static)!
+            .Invoke(null, [(Func<bool>)(() => !ui.IsDispatchRequired), (Action<Action>)(action => ui.Dispatch(action))]);
+        return ui;
     }
 
     public bool IsDispatchRequired => Thread.CurrentThread != thread;

@@ -31,10 +31,7 @@ public sealed class Phone
         current?.Ui.Stop();
         foreach (var popup in CommunityToolkit.Maui.Views.Popup.Shown) popup.Close();
         Essentials.Install();
-        var ui = new UiDispatcher();
-        DispatcherProvider.SetCurrent(ui);
-        typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.NonPublic | BindingFlags.Static)!
-            .Invoke(null, [(Func<bool>)(() => !ui.IsDispatchRequired), (Action<Action>)(action => ui.Dispatch(action))]);
+        var ui = UiDispatcher.Install();
         var phone = current = new Phone(ui);
         ui.Run(() =>
         {
