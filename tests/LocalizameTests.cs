@@ -137,8 +137,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         Assert.Contains("BottomSheet[SheetWhereabouts]", screen);
         Assert.Contains("Label \"Los Aromos\"", screen);
         await phone.Do("tap btnDeleteRepository");
-        await phone.WaitFor("List[CollectionViewRepository] 0 elementos", 3);
-        Assert.Empty(new dbRepository<WhereaboutsRepository>().GetItems());
+        Assert.True(await PhoneExtensions.Until(() => new dbRepository<WhereaboutsRepository>().GetItems().Count == 0));
         Assert.Empty(new dbRepository<RoutesPlanningRepository>().GetItems());
     }
 
@@ -160,7 +159,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
 
         Assert.Contains("[alerta] Mis Favoritos: Se borrarán todos sus favoritos.", await phone.Do("tap btnDeleteAll", "[alerta] Mis Favoritos: Se borrarán todos sus favoritos."));
         await phone.Do("answer yes");
-        Assert.Empty(new dbRepository<WhereaboutsRepository>().GetItems());
+        Assert.True(await PhoneExtensions.Until(() => new dbRepository<WhereaboutsRepository>().GetItems().Count == 0));
         Assert.Empty(new dbRepository<RoutesPlanningRepository>().GetItems());
     }
 

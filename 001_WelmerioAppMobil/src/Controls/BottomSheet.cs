@@ -28,8 +28,12 @@ public class BottomSheet : ContentView
         set => HeightRequest = value;
     }
 
+    /// <summary>
+    /// Opening or closing first stops a slide still under way.
+    /// </summary>
     public async Task OpenBottomSheetNotVisible()
     {
+        this.CancelAnimations();
         ShowPanel = true;
         TranslationY = Math.Max(SheetHeight, 0);
         IsVisible = true;
@@ -38,6 +42,7 @@ public class BottomSheet : ContentView
 
     public async Task CloseBottomSheet()
     {
+        this.CancelAnimations();
         ShowPanel = false;
         await this.TranslateTo(0, Math.Max(SheetHeight, 0), 250);
         IsVisible = false;
