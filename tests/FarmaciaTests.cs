@@ -45,6 +45,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         Assert.Contains("List[CollectionViewData] 3 elementos", screen);
         Assert.Contains("Label \"SEDA DENTAL 50 M\"", screen);
         Assert.Contains("Entry[SearchProducts] \"\"", await phone.Do("tap BtnCancel", "Entry[SearchProducts] \"\""));
+        Assert.Contains("Total Productos Encontrados (30)", await phone.WaitFor("Total Productos Encontrados (30)", 5));
 
         screen = await phone.Do("tap BtnMedicines");
         screen = await phone.WaitFor("Total Productos Seleccionados (11)");

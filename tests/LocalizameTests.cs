@@ -3,6 +3,7 @@ using Plugin.LocalNotification;
 using Plugin.TextToSpeech;
 using System.Text.Json.Nodes;
 using Welmerio.AndroidHost;
+using Favourites = Welmerio.App.Mobil.App;
 using Xunit;
 
 namespace Welmerio.Tests;
@@ -130,15 +131,15 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         await phone.Do("tap btnSave@2", "[alerta] Guardado en Favoritos");
         await phone.Do("answer yes");
         await phone.Do("tap btnSave@2");
-        Assert.Equal(new[] { "Los Aromos" }, new dbRepository<WhereaboutsRepository>().GetItems().Select(w => w.name));
-        Assert.Single(new dbRepository<RoutesPlanningRepository>().GetItems());
+        Assert.Equal(new[] { "Los Aromos" }, Favourites.WhereRepository!.GetItems().Select(w => w.name));
+        Assert.Single(Favourites.RouteRepository!.GetItems());
 
         var screen = await phone.Do("tap btnWhereaboutSeup", "BottomSheet[SheetWhereabouts]");
         Assert.Contains("BottomSheet[SheetWhereabouts]", screen);
         Assert.Contains("Label \"Los Aromos\"", screen);
         await phone.Do("tap btnDeleteRepository");
-        Assert.True(await PhoneExtensions.Until(() => new dbRepository<WhereaboutsRepository>().GetItems().Count == 0));
-        Assert.Empty(new dbRepository<RoutesPlanningRepository>().GetItems());
+        Assert.True(await PhoneExtensions.Until(() => Favourites.WhereRepository!.GetItems().Count == 0));
+        Assert.Empty(Favourites.RouteRepository!.GetItems());
     }
 
     [Fact]
@@ -159,8 +160,8 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
 
         Assert.Contains("[alerta] Mis Favoritos: Se borrarán todos sus favoritos.", await phone.Do("tap btnDeleteAll", "[alerta] Mis Favoritos: Se borrarán todos sus favoritos."));
         await phone.Do("answer yes");
-        Assert.True(await PhoneExtensions.Until(() => new dbRepository<WhereaboutsRepository>().GetItems().Count == 0));
-        Assert.Empty(new dbRepository<RoutesPlanningRepository>().GetItems());
+        Assert.True(await PhoneExtensions.Until(() => Favourites.WhereRepository!.GetItems().Count == 0));
+        Assert.Empty(Favourites.RouteRepository!.GetItems());
     }
 
     [Fact]
@@ -174,8 +175,8 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         await phone.WaitFor("pin \"CESFAM\"");
         await phone.Do("tap mobil", "BottomSheet[SheetRoutes]");
         Assert.Contains("[alerta] Favoritos: Excede la cantidad permitida", await phone.Do("tap btnSave@1", "[alerta] Favoritos: Excede la cantidad permitida"));
-        Assert.Equal(11, new dbRepository<WhereaboutsRepository>().GetItems().Count);
-        new dbRepository<WhereaboutsRepository>().DeleteAll();
+        Assert.Equal(11, Favourites.WhereRepository!.GetItems().Count);
+        Favourites.WhereRepository.DeleteAll();
     }
 
     [Fact]
