@@ -14,8 +14,6 @@ public sealed class Phone
 
     public UiDispatcher Ui { get; }
 
-    public Application Application { get; private set; } = null!;
-
     public Window Window { get; private set; } = null!;
 
     /// <summary>
@@ -37,9 +35,9 @@ public sealed class Phone
         {
             var app = Welmerio.App.Mobil.MauiProgram.CreateMauiApp();
             var context = new MauiContext(new HostServices(app.Services, phone));
-            phone.Application = (Application)app.Services.GetRequiredService<IApplication>();
-            phone.Application.Handler = new HostHandler(context);
-            phone.Window = (Window)((IApplication)phone.Application).CreateWindow(new ActivationState(context));
+            var application = app.Services.GetRequiredService<IApplication>();
+            ((Application)application).Handler = new HostHandler(context);
+            phone.Window = (Window)application.CreateWindow(new ActivationState(context));
             phone.Window.Handler = new HostHandler(context);
             phone.Window.Page!.Handler = new HostHandler(context);
             // Each page and scroll view gets its handler as soon as it joins the window.
