@@ -44,6 +44,7 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
         var screen = await phone.WaitFor("Total Productos Encontrados (3)", 5);
         Assert.Contains("List[CollectionViewData] 3 elementos", screen);
         Assert.Contains("Label \"SEDA DENTAL 50 M\"", screen);
+        Assert.Contains("Label \"$1.990\"", screen);
         Assert.Contains("Entry[SearchProducts] \"\"", await phone.Do("tap BtnCancel", "Entry[SearchProducts] \"\""));
         Assert.Contains("Total Productos Encontrados (30)", await phone.WaitFor("Total Productos Encontrados (30)", 5));
 

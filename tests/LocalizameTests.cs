@@ -43,6 +43,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         Assert.Contains("pin \"ABCD12 | En Curso\" (-33.1902, -70.6675) bus_educacion", screen);
         Assert.Contains("pin \"EFGH34 | Detenido\" (-33.1985, -70.6630) bus_salud", screen);
         Assert.Contains("anillos 3", screen);
+        Assert.Contains("cámara (-33.1971, -70.6704) zoom 15 inclinación 60", screen);
         Assert.DoesNotContain("[cargando]", screen);
         Assert.Contains("conectando con el servicio de transporte municipal de welmerio", CrossTextToSpeech.Current.Spoken);
 

@@ -9,14 +9,6 @@ namespace Welmerio.Tests;
 public class UtilsTests
 {
     [Fact]
-    public void CustomNumberFormat_WritesPesosWithDots_AndPassesOthersThrough()
-    {
-        var converter = new CustomNumberFormatConverter();
-        Assert.Equal("$1.234.567", converter.Convert(1234567.0, typeof(string), null!, CultureInfo.InvariantCulture));
-        Assert.Equal("1234567", converter.Convert("1234567", typeof(string), null!, CultureInfo.InvariantCulture));
-    }
-
-    [Fact]
     public void LastItemY2_IsShortOnlyForTrue()
     {
         var converter = new LastItemY2ValueConverter();
