@@ -58,14 +58,15 @@ namespace Localization.Artifact.Repository
 
         private SqlConnection GetOpenDbConnection()
         {
+            dbConnection = new SqlConnection(ConnectionString);
             dbConnection.Open();
             return dbConnection;
         }
 
         internal void DataAdapter(DataTable dataTable)
         {
-            // Disposing here closes the shared dbConnection field too, so the same instance can be
-            // opened again by a later call.
+            // Each call opens a connection of its own, so disposing it here leaves the context
+            // ready for a later call.
             using (DbConnection dbConnection = GetOpenDbConnection())
             {
                 cmd.Connection = dbConnection;
