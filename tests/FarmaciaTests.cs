@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Welmerio.Tests;
 
-public class FarmaciaTests : IClassFixture<ServerFixture>
+public class FarmaciaTests(ServerFixture server) : IClassFixture<ServerFixture>
 {
     private static async Task<Phone> OpenFarmacia()
     {
@@ -69,15 +69,38 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public async Task Search_OnAFailingServer_SaysConnectionProblem()
+    public async Task OnAFailingServer_EachLoadSaysConnectionProblem_AndTheOffersLoadOnReturn()
     {
-        var phone = await OpenFarmacia();
+        var phone = Phone.Start();
+        await phone.WaitFor("== pagePopupInfo");
+        await phone.Do("tap BtnClose");
+        await phone.Do("tap ImgFarmacia");
         var url = Environment.GetEnvironmentVariable("PHARMACY_API_URL");
         Environment.SetEnvironmentVariable("PHARMACY_API_URL", "http://127.0.0.1:9/");
         try
         {
+            await phone.Do("tap btnApp");
+            var screen = await phone.WaitFor("Problema de Conexión");
+            Assert.Contains("[alerta] Problema de Conexión", screen);
+            Assert.DoesNotContain("[cargando]", screen);
+            await phone.Do("answer yes");
+
             await phone.Do("tap BtnDental");
             Assert.Contains("[alerta] Problema de Conexión", await phone.WaitFor("Problema de Conexión"));
+            await phone.Do("answer yes");
+            await phone.Do("type SearchProducts dental");
+            Assert.Contains("[alerta] Problema de Conexión", await phone.WaitFor("Problema de Conexión"));
+            await phone.Do("answer yes");
+            await phone.Do("tap Pharmacy");
+            screen = await phone.WaitFor("Problema de Conexión");
+            Assert.Contains("[alerta] Problema de Conexión", screen);
+            Assert.DoesNotContain("[cargando]", screen);
+            await phone.Do("answer yes");
+
+            Environment.SetEnvironmentVariable("PHARMACY_API_URL", url);
+            await phone.Do("route pageProduct?IdProduct=P010", "OMEPRAZOL");
+            await phone.Do("tap BtnBack", "== MainPharmacy");
+            Assert.Contains("GALLETAS SIN AZUCAR", await phone.WaitFor("GALLETAS SIN AZUCAR"));
         }
         finally
         {
@@ -101,25 +124,34 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
     [Fact]
     public async Task ProductDetail_FromAnOfferOrTheList_ShowsItAndItsRelated()
     {
-        var phone = await OpenFarmacia();
-        await phone.Do("tap ImgProduct@2");
-        var screen = await phone.WaitFor("Productos Relacionados");
-        Assert.Contains("== pageProduct", screen);
-        screen = await phone.WaitFor("LORATADINA");
-        Assert.Contains("Label[LabelName] \"CREMA HIDRATANTE 200 ML\"", await phone.WaitFor("CREMA HIDRATANTE"));
+        server.Edit(data => data["products"]!.AsArray().First(p => (string)p!["id_product"]! == "P010")!["uri_photo"] = server.Url + "pharmacy/info");
+        try
+        {
+            var phone = await OpenFarmacia();
+            await phone.Do("tap ImgProduct@2");
+            var screen = await phone.WaitFor("Productos Relacionados");
+            Assert.Contains("== pageProduct", screen);
+            screen = await phone.WaitFor("LORATADINA");
+            Assert.Contains("Label[LabelName] \"CREMA HIDRATANTE 200 ML\"", await phone.WaitFor("CREMA HIDRATANTE"));
 
-        await phone.Do("tap BtnBack", "== MainPharmacy");
-        await phone.Do("type SearchProducts omeprazol");
-        await phone.WaitFor("Total Productos Encontrados (1)", 5);
-        await phone.Do("tap Ver producto");
-        screen = await phone.WaitFor("Stock disponible: 45");
-        Assert.Contains("Label[LabelName] \"OMEPRAZOL 20 MG X 30\"", screen);
-        Assert.Contains("Label[LabelPrice] \"$1.590\"", screen);
-        Assert.Contains("Label[LabelProduct] \"PARACETAMOL 500 MG X 16\"", screen);
+            await phone.Do("tap BtnBack", "== MainPharmacy");
+            await phone.Do("type SearchProducts omeprazol");
+            await phone.WaitFor("Total Productos Encontrados (1)", 5);
+            await phone.Do("tap Ver producto");
+            screen = await phone.WaitFor("Stock disponible: 45");
+            Assert.Contains("Label[LabelName] \"OMEPRAZOL 20 MG X 30\"", screen);
+            Assert.Contains("Label[LabelPrice] \"$1.590\"", screen);
+            Assert.Contains($"Image[ImgMedicament] ({server.Url}pharmacy/info)", await phone.WaitFor("pharmacy/info"));
+            Assert.Contains("Label[LabelProduct] \"PARACETAMOL 500 MG X 16\"", screen);
 
-        await phone.Do("tap ProductRelational@1");
-        Assert.Contains("Label[LabelName] \"PARACETAMOL 500 MG X 16\"", await phone.WaitFor("Label[LabelName] \"PARACETAMOL"));
-        Assert.Contains("== pageProduct", await phone.Do("tap BtnShare", "== pageProduct"));
+            await phone.Do("tap ProductRelational@1");
+            Assert.Contains("Label[LabelName] \"PARACETAMOL 500 MG X 16\"", await phone.WaitFor("Label[LabelName] \"PARACETAMOL"));
+            Assert.Contains("== pageProduct", await phone.Do("tap BtnShare", "== pageProduct"));
+        }
+        finally
+        {
+            server.Restore();
+        }
     }
 
     [Fact]
@@ -135,6 +167,14 @@ public class FarmaciaTests : IClassFixture<ServerFixture>
 
         await phone.Do("end CollectionViewData");
         Assert.Contains("List[CollectionViewData] 10 elementos", await phone.WaitFor("List[CollectionViewData] 10 elementos"));
+        var url = Environment.GetEnvironmentVariable("PHARMACY_API_URL");
+        Environment.SetEnvironmentVariable("PHARMACY_API_URL", "http://127.0.0.1:9/");
+        await phone.Do("end CollectionViewData");
+        Environment.SetEnvironmentVariable("PHARMACY_API_URL", url);
+        Assert.Contains("[alerta] Problema de Conexión", await phone.WaitFor("Problema de Conexión"));
+        await phone.Do("answer yes");
+        await phone.Do("end CollectionViewData");
+        Assert.Contains("List[CollectionViewData] 15 elementos", await phone.WaitFor("List[CollectionViewData] 15 elementos"));
         await phone.Do("tap hygieneB");
         Assert.Contains("Total Productos Seleccionados (3)", await phone.WaitFor("Total Productos Seleccionados (3)"));
         await phone.Do("type SearchProducts jabon");

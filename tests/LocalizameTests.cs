@@ -1,6 +1,7 @@
 using Localization.Artifact.Repository;
 using Plugin.LocalNotification;
 using Plugin.TextToSpeech;
+using System.Collections.Specialized;
 using System.Text.Json.Nodes;
 using Welmerio.AndroidHost;
 using Favourites = Welmerio.App.Mobil.App;
@@ -83,6 +84,38 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
     }
 
     [Fact]
+    public async Task OnAFailingServer_TheBusesAndTheRouteSayConnectionProblem()
+    {
+        var phone = Phone.Start();
+        await phone.WaitFor("== pagePopupInfo");
+        await phone.Do("tap BtnClose");
+        var url = Environment.GetEnvironmentVariable("LOCALIZATION_API_URL");
+        Environment.SetEnvironmentVariable("LOCALIZATION_API_URL", "http://127.0.0.1:9/");
+        try
+        {
+            await phone.Do("tap btnApp");
+            var screen = await phone.WaitFor("Problema de Conexión");
+            Assert.Contains("[alerta] Problema de Conexión", screen);
+            Assert.DoesNotContain("[cargando]", screen);
+            await phone.Do("answer yes");
+
+            Environment.SetEnvironmentVariable("LOCALIZATION_API_URL", url);
+            await phone.Do("tap search");
+            await phone.WaitFor("Ruta Municipal Terminal");
+            await phone.Do("item CollectionViewPlannings 2");
+            Environment.SetEnvironmentVariable("LOCALIZATION_API_URL", "http://127.0.0.1:9/");
+            await phone.Do("tap btnFollow");
+            screen = await phone.WaitFor("Problema de Conexión");
+            Assert.Contains("[alerta] Problema de Conexión", screen);
+            Assert.DoesNotContain("[cargando]", screen);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LOCALIZATION_API_URL", url);
+        }
+    }
+
+    [Fact]
     public async Task OneRoute_IsTracked_AndEachStopUnder160mIsNotifiedOnce()
     {
         var phone = await OpenLocalizame();
@@ -138,9 +171,14 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         var screen = await phone.Do("tap btnWhereaboutSeup", "BottomSheet[SheetWhereabouts]");
         Assert.Contains("BottomSheet[SheetWhereabouts]", screen);
         Assert.Contains("Label \"Los Aromos\"", screen);
+        var shown = (INotifyCollectionChanged)((Page)phone.Visible!).FindByName<CollectionView>("CollectionViewRepository").ItemsSource;
+        var changedOnUiThread = new List<bool>();
+        shown.CollectionChanged += (_, _) => changedOnUiThread.Add(!phone.Ui.IsDispatchRequired);
         await phone.Do("tap btnDeleteRepository");
         Assert.True(await PhoneExtensions.Until(() => Favourites.WhereRepository!.GetItems().Count == 0));
         Assert.Empty(Favourites.RouteRepository!.GetItems());
+        Assert.True(await PhoneExtensions.Until(() => changedOnUiThread.Count > 0));
+        Assert.All(changedOnUiThread, Assert.True);
     }
 
     [Fact]

@@ -58,6 +58,10 @@ public class StartTests(ServerFixture server) : IClassFixture<ServerFixture>
         {
             var phone = Phone.Start();
             Assert.Contains("[alerta] Conexión limitada", await phone.WaitFor("Conexión limitada"));
+            Essentials.Connectivity.NetworkAccess = NetworkAccess.None;
+            await Task.Delay(11000);
+            Assert.DoesNotContain("Problema de conexión", phone.Show());
+            Essentials.Connectivity.NetworkAccess = NetworkAccess.Internet;
             Assert.Contains("[alerta] Reintentar", await phone.Do("answer yes", "[alerta] Reintentar"));
 
             Environment.SetEnvironmentVariable("CONNECTIVITY_PROBE_URL", probe);
@@ -66,6 +70,7 @@ public class StartTests(ServerFixture server) : IClassFixture<ServerFixture>
         finally
         {
             Environment.SetEnvironmentVariable("CONNECTIVITY_PROBE_URL", probe);
+            Essentials.Connectivity.NetworkAccess = NetworkAccess.Internet;
         }
     }
 

@@ -30,10 +30,9 @@ public partial class MainApp : ContentPage
 
         GetInfo(id_aplication);
 
-        // Initial icons: bus coloured, the others grey, matching id 1; the pharmacy uses the
-        // non-"_gris" name here unlike the other handlers.
+        // Initial icons: bus coloured, the others grey, matching id 1.
         ImgLocalizame.Source = "ico_localizame_bus.png";
-        ImgFarmacia.Source = "ico_farmacia_capsula.png";
+        ImgFarmacia.Source = "ico_farmacia_capsula_gris.png";
         ImgWelmerio.Source = "colinasomostodocolor_small_grey.png";
         ImgTarjeta.Source = "caja_vecina_grey.png";
     }

@@ -53,7 +53,8 @@ namespace Welmerio.App.Mobil
         /// <summary>
         /// Loops the bar between 0.2 and 0.8 and doubles as a watchdog: after more than 10 seconds
         /// it stops and checks connectivity. Each pass waits 1200 ms, so about nine passes fit
-        /// before the check.
+        /// before the check. The start cancels it once it navigates, shows the update prompt or
+        /// asks to retry.
         /// </summary>
         private async Task AnimateProgressBar()
         {
@@ -96,7 +97,7 @@ namespace Welmerio.App.Mobil
                             }
                         }, repeat: () => isAnimating && !_animationCts.Token.IsCancellationRequested);
 
-                        await Task.Delay(1200);
+                        await Task.Delay(1200, _animationCts.Token);
 
                         var elapsedTime = DateTime.Now - startTime;
                         if (elapsedTime.TotalSeconds > 10)
@@ -229,6 +230,7 @@ namespace Welmerio.App.Mobil
             // Layout changes and navigation must happen on the UI thread.
             MainThread.BeginInvokeOnMainThread(async () =>
             {
+                _animationCts.Cancel();
                 if (!AppActive)
                 {
                     // Raising GridVersion above the other grids shows the update prompt in place
@@ -259,6 +261,7 @@ namespace Welmerio.App.Mobil
             //Conexión Offline or Redes 
             if (_connectivity.NetworkAccess != NetworkAccess.Internet)
             {
+                _animationCts.Cancel();
                 await DisplayAlert("Sin conexión", "No hay conexión a Internet. Por favor, verifica tu conexión e intenta de nuevo.", "OK");
                 await TryReconnect();
                 return false;
@@ -267,6 +270,7 @@ namespace Welmerio.App.Mobil
             //Conexión Real
             if (!await CheckActualConnectivity())
             {
+                _animationCts.Cancel();
                 await DisplayAlert("Conexión limitada", "La conexión a Internet parece estar limitada. Por favor, verifica tu conexión e intenta de nuevo.", "OK");
                 await TryReconnect();
                 return false;
@@ -298,6 +302,7 @@ namespace Welmerio.App.Mobil
             bool retry = await DisplayAlert("Reintentar", "¿Quieres intentar conectarte de nuevo?", "Sí", "No");
             if (retry)
             {
+                AnimateProgressBar();
                 await InitializeApp();
             }
             else

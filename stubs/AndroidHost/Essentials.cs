@@ -14,13 +14,14 @@ public static class Essentials
     public static PreferencesStandIn Preferences { get; private set; } = null!;
     public static GeolocationStandIn Geolocation { get; } = new();
     public static LauncherStandIn Launcher { get; } = new();
+    public static ConnectivityStandIn Connectivity { get; } = new();
 
     public static void Install()
     {
         FileSystemStandIn.Install();
         Preferences = new PreferencesStandIn(Path.Combine(FileSystem.AppDataDirectory, "preferences.json"));
         Set(typeof(Microsoft.Maui.Storage.Preferences), "SetDefault", Preferences);
-        Set(typeof(Connectivity), "SetCurrent", new ConnectivityStandIn());
+        Set(typeof(Microsoft.Maui.Networking.Connectivity), "SetCurrent", Connectivity);
         Set(typeof(Microsoft.Maui.Devices.Sensors.Geolocation), "SetDefault", Geolocation);
         Set(typeof(Microsoft.Maui.ApplicationModel.Launcher), "SetDefault", Launcher);
         Set(typeof(DeviceInfo), "SetCurrent", new DeviceInfoStandIn());
@@ -62,10 +63,13 @@ public class PreferencesStandIn(string file) : IPreferences
     }
 }
 
+/// <summary>
+/// The network: on Wi-Fi with Internet, unless a test takes the Internet away.
+/// </summary>
 public class ConnectivityStandIn : IConnectivity
 {
     public IEnumerable<ConnectionProfile> ConnectionProfiles => [ConnectionProfile.WiFi];
-    public NetworkAccess NetworkAccess => NetworkAccess.Internet;
+    public NetworkAccess NetworkAccess { get; set; } = NetworkAccess.Internet;
     public event EventHandler<ConnectivityChangedEventArgs>? ConnectivityChanged { add { } remove { } }
 }
 

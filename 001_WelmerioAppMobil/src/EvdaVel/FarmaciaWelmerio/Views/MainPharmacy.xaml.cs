@@ -146,6 +146,10 @@ public partial class MainPharmacy : ContentPage
         catch 
         {
             UserDialogs.Instance.HideLoading();
+            await DisplayAlert("Problema de Conexión",
+                "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.",
+                "OK");
+            return;
         }
 
         passive_mode = true;
@@ -243,7 +247,7 @@ public partial class MainPharmacy : ContentPage
     {
         var status = await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>();
         isLocation = status == PermissionStatus.Granted;
-        MainThread.BeginInvokeOnMainThread(async () =>
+        await MainThread.InvokeOnMainThreadAsync(async () =>
         {
             if (!isLocation)
             {
@@ -315,7 +319,7 @@ public partial class MainPharmacy : ContentPage
                 var farmacia_Esmeralda = new Location(latitude: -33.206071866894234, longitude: -70.67042519413775);
                 var distance_welmerio = Math.Round(l.CalculateDistance(farmacia_Welmerio, DistanceUnits.Kilometers) ,2);
                 var distance_esmeralda = Math.Round(l.CalculateDistance(farmacia_Esmeralda, DistanceUnits.Kilometers), 2);
-                var and_pharmacy = distance_welmerio < distance_esmeralda ? "Comunal Esmeralda" : "Comunal Welmerio";
+                var and_pharmacy = distance_welmerio < distance_esmeralda ? "Comunal Welmerio" : "Comunal Esmeralda";
                 NameNearbyPharmacy.Text = and_pharmacy;
             }
             else
@@ -359,12 +363,12 @@ public partial class MainPharmacy : ContentPage
     
     private async void SearchProducts_TextChanged(object sender, TextChangedEventArgs e)
     {
-        name_product = e.NewTextValue ?? "";
+        name_product = (e.NewTextValue ?? "").ToUpper();
         if (!SheeListProducts.ShowPanel)
         {
             await SheeListProducts.OpenBottomSheetNotVisible();
         }
-        await SearchStoreProducts(name_product.ToUpper());
+        await SearchStoreProducts(name_product);
     }
     
     private async Task SearchStoreProducts(string name_product)
@@ -374,21 +378,37 @@ public partial class MainPharmacy : ContentPage
             _debounceTimer?.Dispose();
             _debounceTimer = new Timer(async obj =>
             {
-                CollectionViewData.RemainingItemsThresholdReached -= LoadPartialProducts;
-                UserDialogs.Instance.ShowLoading("Cargando..", MaskType.Gradient);
-                productsPage = new ProductsPage();
-                productsPage = name_product == ""
-                    ? await endPoint.GetAllProducts(searchTypeProducts.ToArray(), 1)
-                    : await endPoint.GetAllProducts(name_product, 1);
-                MainThread.BeginInvokeOnMainThread(() =>
+                try
                 {
-                    productList.Clear();
-                    AddRangeT(productList, productsPage.Products);
-                    TotalResult.Text = $"Total Productos Encontrados ({productsPage.RowCount})";
-                    UserDialogs.Instance.HideLoading();
-                    CollectionViewData.RemainingItemsThreshold = 3;
-                    CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
-                });
+                    await MainThread.InvokeOnMainThreadAsync(() =>
+                    {
+                        CollectionViewData.RemainingItemsThresholdReached -= LoadPartialProducts;
+                        UserDialogs.Instance.ShowLoading("Cargando..", MaskType.Gradient);
+                    });
+                    productsPage = new ProductsPage();
+                    productsPage = name_product == ""
+                        ? await endPoint.GetAllProducts(searchTypeProducts.ToArray(), 1)
+                        : await endPoint.GetAllProducts(name_product, 1);
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        productList.Clear();
+                        AddRangeT(productList, productsPage.Products);
+                        TotalResult.Text = $"Total Productos Encontrados ({productsPage.RowCount})";
+                        UserDialogs.Instance.HideLoading();
+                        CollectionViewData.RemainingItemsThreshold = 3;
+                        CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
+                    });
+                }
+                catch (Exception)
+                {
+                    MainThread.BeginInvokeOnMainThread(async () =>
+                    {
+                        UserDialogs.Instance.HideLoading();
+                        await Application.Current.MainPage.DisplayAlert("Problema de Conexión",
+                            "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.",
+                            "OK");
+                    });
+                }
             }, null, TimeSpan.FromSeconds(1.5), Timeout.InfiniteTimeSpan);
         }
         catch (Exception)
@@ -438,16 +458,32 @@ public partial class MainPharmacy : ContentPage
         CollectionViewData.RemainingItemsThresholdReached -= LoadPartialProducts;
         if (!productsPage.NextPage && productsPage.PageNumber != 0)
             return;
+        var searchPage = productsPage;
         var numPag = productsPage.PageNumber + 1;
-        productsPage = name_product == ""
-            ? await endPoint.GetAllProducts(searchTypeProducts.ToArray(), numPag)
-            : await endPoint.GetAllProducts(name_product, numPag);
-        MainThread.BeginInvokeOnMainThread(() =>
+        try
         {
-            AddRangeT(productList, productsPage.Products);
-            CollectionViewData.RemainingItemsThreshold = 3;
-            CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
-        });
+            var nextPage = name_product == ""
+                ? await endPoint.GetAllProducts(searchTypeProducts.ToArray(), numPag)
+                : await endPoint.GetAllProducts(name_product, numPag);
+            // A search started while this page loaded has its own list and page state.
+            if (searchPage != productsPage)
+                return;
+            productsPage = nextPage;
+            MainThread.BeginInvokeOnMainThread(() =>
+            {
+                AddRangeT(productList, productsPage.Products);
+                CollectionViewData.RemainingItemsThreshold = 3;
+                CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
+            });
+        }
+        catch (Exception)
+        {
+            if (searchPage == productsPage)
+                CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
+            await DisplayAlert("Problema de Conexión",
+                "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.",
+                "OK");
+        }
     }
 
     private async void BtnHome_Clicked(object sender, EventArgs e)
@@ -459,11 +495,11 @@ public partial class MainPharmacy : ContentPage
             Bd3.IsVisible = false;
             productList.Clear();
             SheePharmacy.BottomSheetContent.Clear();
-            if (!timer_products.IsRunning)
+            if (timer_products is { IsRunning: false })
             {
                 timer_products.Start();
             }
-            if (!timer_section_a.IsRunning)
+            if (timer_section_a is { IsRunning: false })
             {
                 timer_section_a.Start();
             }

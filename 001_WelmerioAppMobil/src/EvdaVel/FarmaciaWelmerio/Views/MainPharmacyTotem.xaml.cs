@@ -85,7 +85,7 @@ public partial class MainPharmacyTotem : ContentPage
         var status = await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>();
 
         isLocation = status == PermissionStatus.Granted;
-        MainThread.BeginInvokeOnMainThread(async () =>
+        await MainThread.InvokeOnMainThreadAsync(async () =>
         {
             if (!isLocation)
             {
@@ -169,8 +169,11 @@ public partial class MainPharmacyTotem : ContentPage
             {
                 try
                 {
-                    CollectionViewData.RemainingItemsThresholdReached -= LoadPartialProducts;
-                    UserDialogs.Instance.ShowLoading("Cargando..", MaskType.Black);
+                    await MainThread.InvokeOnMainThreadAsync(() =>
+                    {
+                        CollectionViewData.RemainingItemsThresholdReached -= LoadPartialProducts;
+                        UserDialogs.Instance.ShowLoading("Cargando..", MaskType.Black);
+                    });
                     productsPage = new ProductsPage();
                     productsPage = name_product == "" ? await endPoint.GetAllProducts([.. searchTypeProducts], 1) :
                                                          await endPoint.GetAllProducts(name_product, 1);
@@ -239,20 +242,34 @@ public partial class MainPharmacyTotem : ContentPage
         {
             return;
         }
+        var searchPage = productsPage;
         int page_number = productsPage.PageNumber + 1;
-        productsPage = name_product == "" ? await endPoint.GetAllProducts([.. searchTypeProducts], page_number) :
-                                             await endPoint.GetAllProducts(name_product, page_number);
-        MainThread.BeginInvokeOnMainThread(() =>
+        try
         {
-            AddRangeT(productList, productsPage.Products);
-            CollectionViewData.RemainingItemsThreshold = 3;
-            CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
-        });
+            var nextPage = name_product == "" ? await endPoint.GetAllProducts([.. searchTypeProducts], page_number) :
+                                                 await endPoint.GetAllProducts(name_product, page_number);
+            // A search started while this page loaded has its own list and page state.
+            if (searchPage != productsPage)
+                return;
+            productsPage = nextPage;
+            MainThread.BeginInvokeOnMainThread(() =>
+            {
+                AddRangeT(productList, productsPage.Products);
+                CollectionViewData.RemainingItemsThreshold = 3;
+                CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
+            });
+        }
+        catch (Exception)
+        {
+            if (searchPage == productsPage)
+                CollectionViewData.RemainingItemsThresholdReached += LoadPartialProducts;
+            await DisplayAlert("Problema de Conexión", "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.", "OK");
+        }
     }
     private async void SearchProducts_TextChanged(object sender, TextChangedEventArgs e)
     {
-        name_product = e.NewTextValue ?? "";
-        await SearchStoreProducts(name_product.ToUpper());
+        name_product = (e.NewTextValue ?? "").ToUpper();
+        await SearchStoreProducts(name_product);
     }
 
     private async void BtnProducts_Clicked(object sender, EventArgs e)

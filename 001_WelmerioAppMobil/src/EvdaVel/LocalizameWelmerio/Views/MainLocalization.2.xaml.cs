@@ -231,7 +231,7 @@ public partial class MainLocalization : ContentPage
         try
         {
             // The selection handler is detached while the collection is rebuilt, so resetting
-            // ItemsSource does not fire route selection.
+            // ItemsSource does not fire route selection; it is attached again once rebound.
             CollectionViewRoutes.SelectionChanged -= OnCollectionViewSelectionChangedRoutes;
 
             var roLisWhere = App.WhereRepository.GetItems();
@@ -305,6 +305,7 @@ public partial class MainLocalization : ContentPage
                 // a new collection.
                 CollectionViewRoutes.ItemsSource = null;
                 CollectionViewRoutes.ItemsSource = routePlannings;
+                CollectionViewRoutes.SelectionChanged += OnCollectionViewSelectionChangedRoutes;
                 UserDialogs.Instance.HideLoading();
 
                 Iteration = 0;
@@ -369,6 +370,12 @@ public partial class MainLocalization : ContentPage
         }
         catch
         {
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Problema de Conexión",
+                    "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.", "OK");
+            });
         }
     }
 
@@ -456,7 +463,7 @@ public partial class MainLocalization : ContentPage
                 foreach (var item in data)
                 {
                     // The distance is sent as whole metres in text, for example "123".
-                    await SendNotification((item.Distance).ToString(), item.Name, item.Patent, item.Idwh, item.Origin);
+                    await SendNotification((item.Distance).ToString("0"), item.Name, item.Patent, item.Idwh, item.Origin);
                 }
             }
         }
@@ -621,6 +628,12 @@ public partial class MainLocalization : ContentPage
         }
         catch
         {
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Problema de Conexión",
+                    "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.", "OK");
+            });
         }
     }
 

@@ -31,44 +31,49 @@ public partial class MainLocalization
             {
                 foreach (var pin in multi_devices)
                 {
-                    // Pin tags are split on '|': field 0 is the device id, field 1 the route id
-                    // and field 2 the bus image type. A tag with fewer fields or a non-numeric
-                    // field throws here and the catch below silently ends the whole pass.
-                    var IdDevice = short.Parse(pin.Tag.ToString().Split('|')[0]);
-                    var deviceCurrent = await ApiRest.GetPosition(IdDevice);
-                    var typeImgBus = short.Parse(pin.Tag.ToString().Split('|')[2]);
-                    // Map pins may only be changed on the UI thread. The REST call above runs
-                    // before this switch, so a slow response delays only its own pin.
-                    MainThread.BeginInvokeOnMainThread(async () =>
+                    try
                     {
-                        var markerCurrentPosition = new Position(deviceCurrent.latitude, deviceCurrent.longitude);
-                        // Replace the pin icon with a new icon that has a label
-                        pin.Icon = BitmapDescriptorFactory.FromBundle(GetImgBus(typeImgBus));
-                        pin.Label = !deviceCurrent.driving ? deviceCurrent.patent + " | Detenido" : deviceCurrent.patent + " | En Curso";
-                        // While Iteration has not passed the pin count, each update jumps the pin
-                        // straight to its position and centres the camera on it. After that, pins
-                        // only move through the animated branch below.
-                        if (Iteration <= multi_devices.Length)
+                        // Pin tags are split on '|': field 0 is the device id, field 1 the route id
+                        // and field 2 the bus image type. A tag with fewer fields or a non-numeric
+                        // field throws here, and the catch below skips just this pin.
+                        var IdDevice = short.Parse(pin.Tag.ToString().Split('|')[0]);
+                        var deviceCurrent = await ApiRest.GetPosition(IdDevice);
+                        var typeImgBus = short.Parse(pin.Tag.ToString().Split('|')[2]);
+                        // Map pins may only be changed on the UI thread. The REST call above runs
+                        // before this switch, so a slow response delays only its own pin.
+                        MainThread.BeginInvokeOnMainThread(async () =>
                         {
-                            Iteration++;
-                            pin.Position = markerCurrentPosition;
-                            map.SelectedPin = pin;
-                            await map.AnimateCamera(CameraUpdateFactory.NewPositionZoom(pin.Position, CameraZoom), TimeSpan.FromSeconds(1));
-                        }
-                        else if (pin.Position != markerCurrentPosition && pin.Label.Contains("Curso") && !InProcess)
-                        {
-                            InProcess = true;
-                            pin.ZIndex = 20;
-                            map.SelectedPin = pin;
-                            await map.AnimateCamera(CameraUpdateFactory.NewPositionZoom(pin.Position, CameraZoom), TimeSpan.FromSeconds(1));
-                            // This call is awaited with a 5500 ms duration, longer than the
-                            // polling interval, so InProcess stays true across ticks. If MovePin
-                            // throws, InProcess is never reset and later animations are skipped.
-                            await MovePin(pin, markerCurrentPosition, 5500);
-                            InProcess = false;
-                        }
-                    });
-
+                            var markerCurrentPosition = new Position(deviceCurrent.latitude, deviceCurrent.longitude);
+                            // Replace the pin icon with a new icon that has a label
+                            pin.Icon = BitmapDescriptorFactory.FromBundle(GetImgBus(typeImgBus));
+                            pin.Label = !deviceCurrent.driving ? deviceCurrent.patent + " | Detenido" : deviceCurrent.patent + " | En Curso";
+                            // While Iteration has not passed the pin count, each update jumps the pin
+                            // straight to its position and centres the camera on it. After that, pins
+                            // only move through the animated branch below.
+                            if (Iteration <= multi_devices.Length)
+                            {
+                                Iteration++;
+                                pin.Position = markerCurrentPosition;
+                                map.SelectedPin = pin;
+                                await map.AnimateCamera(CameraUpdateFactory.NewPositionZoom(pin.Position, CameraZoom), TimeSpan.FromSeconds(1));
+                            }
+                            else if (pin.Position != markerCurrentPosition && pin.Label.Contains("Curso") && !InProcess)
+                            {
+                                InProcess = true;
+                                pin.ZIndex = 20;
+                                map.SelectedPin = pin;
+                                await map.AnimateCamera(CameraUpdateFactory.NewPositionZoom(pin.Position, CameraZoom), TimeSpan.FromSeconds(1));
+                                // This call is awaited with a 5500 ms duration, longer than the
+                                // polling interval, so InProcess stays true across ticks. If MovePin
+                                // throws, InProcess is never reset and later animations are skipped.
+                                await MovePin(pin, markerCurrentPosition, 5500);
+                                InProcess = false;
+                            }
+                        });
+                    }
+                    catch
+                    {
+                    }
                 }
             }
         }
@@ -127,7 +132,7 @@ public partial class MainLocalization
                         {
                             foreach (var where in Wheres)
                                 // SendNotification with Card or Vibrate and Sound
-                                await SendNotification(where.Distance.ToString(), where.Whereabouts.name, where.Patent, where.Whereabouts.id_whereabouts, where.Origin);
+                                await SendNotification(where.Distance.ToString("0"), where.Whereabouts.name, where.Patent, where.Whereabouts.id_whereabouts, where.Origin);
 
                         }
                     }
@@ -155,7 +160,7 @@ public partial class MainLocalization
                  #region - ProcesEstimatedTime
                  if (routePlanningsRepository.Count > 0)
                  {
-                     foreach (var route in routePlanningsRepository)
+                     foreach (var route in routePlanningsRepository.ToList())
                      {
                          // Unlike the multi-route pass, this position comes straight from the
                          // server and not from a map pin, so saved favourites are checked even
@@ -165,7 +170,7 @@ public partial class MainLocalization
                              curDevice.latitude,
                              curDevice.longitude);
 
-                         var Wheres = route.Whereabouts
+                         var Wheres = route.Whereabouts.ToList()
                              .Where(wh => wh.active)
                              .Select(wh => new
                              {
@@ -179,18 +184,20 @@ public partial class MainLocalization
                                  Origin = route.RoutesPlanning.origin
                              })
                              .Where(data => data.Distance < DistanceThreshold &&
-                             ExtendedMethod.listNotificationMessages.All(notify => notify.WhereAboust != data.Whereabouts.name))
+                             ExtendedMethod.listNotificationMessages.ToArray().All(notify => notify.WhereAboust != data.Whereabouts.name))
                              .ToList();
 
                          // Each dispatched lambda captures its own loop variable. The duplicate
-                         // check above runs before SendNotification records the stop, so two ticks
-                         // close together can both queue the same stop.
+                         // check above runs before SendNotification records the stop, so it is
+                         // made again on the UI thread, where two ticks close together meet.
                          foreach (var where in Wheres)
                          {
                              MainThread.BeginInvokeOnMainThread(async () =>
                              {
+                                 if (ExtendedMethod.listNotificationMessages.Any(notify => notify.WhereAboust == where.Whereabouts.name))
+                                     return;
                                  // SendNotification with Card or Vibrate and Sound
-                                 await SendNotification(where.Distance.ToString(), where.Whereabouts.name, where.Patent, where.Whereabouts.id_whereabouts, where.Origin);
+                                 await SendNotification(where.Distance.ToString("0"), where.Whereabouts.name, where.Patent, where.Whereabouts.id_whereabouts, where.Origin);
                              });
 
 
@@ -269,6 +276,12 @@ public partial class MainLocalization
         }
         catch
         {
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Problema de Conexión",
+                    "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.", "OK");
+            });
         }
     }
 
@@ -282,7 +295,7 @@ public partial class MainLocalization
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
                     // Get information for all devices and create map markers
-                    foreach (var device in devices)
+                    foreach (var device in devices ?? [])
                     {
                         // Pins are matched by the patent appearing in their label, so one patent
                         // that contains another can match the wrong pin.
@@ -308,9 +321,9 @@ public partial class MainLocalization
                         {
                             var markerCurrentPosition = new Position(device.latitude, device.longitude);
                             existingPin.Icon = BitmapDescriptorFactory.FromBundle(GetImgBus(device.id_type_entity));
-                            // The label is replaced with the bare patent, without the status
-                            // suffix. Later lookups still find the pin because they use Contains.
-                            existingPin.Label = device.patent;
+                            // The label keeps the status suffix. Later lookups find the pin because
+                            // they use Contains.
+                            existingPin.Label = device.driving == true ? device.patent + " | En Curso" : device.patent + " | Detenido";
                             if (existingPin.Position != markerCurrentPosition && !InProcess)
                             {
                                 InProcess = true;
@@ -559,7 +572,7 @@ public partial class MainLocalization
 
     private async Task DeleteRepository(RoutesWhereabouts route, WhereaboutsWhitCodeRoute where)
     {
-        await Task.Run(() =>
+        await Task.Run(async () =>
         {
             UserDialogs.Instance.ShowLoading("Actualizando Favoritos", MaskType.None);
             // The stop is looked up by route code and stop id. DeleteItem is called before the
@@ -587,17 +600,18 @@ public partial class MainLocalization
                 if (App.WhereRepository.GetItems().Count(x => x.code_route == whD.code_route) == 0)
                 {
                     App.RouteRepository.DeleteItem(App.RouteRepository.GetItem(x => x.code_route == whD.code_route));
-                    routePlanningsRepository.Remove(route);
+                    await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.Remove(route));
                 }
                 else
                 {
-                    // The in-memory copy is trimmed to match the store. If that empties the route,
-                    // the route is dropped here too.
-                    routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)?.DeleteWhereAbouts(whD.code_route, whD.id_whereabouts);
+                    // The in-memory copy is trimmed to match the store, on the UI thread since the
+                    // favourites sheet shows it. If that empties the route, the route is dropped
+                    // here too.
+                    await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)?.DeleteWhereAbouts(whD.code_route, whD.id_whereabouts));
                     if (routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)?.Whereabouts.Count == 0)
                     {
                         App.RouteRepository.DeleteItem(App.RouteRepository.GetItem(x => x.code_route == whD.code_route));
-                        routePlanningsRepository.Remove(routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)!);
+                        await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.Remove(routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)!));
                     }
                 }
             }

@@ -347,9 +347,9 @@ public partial class MainLocalization : ContentPage
     private async void Alert_OnClicked(object sender, EventArgs e)
     {
         await ExtendedMethod.effect(alert, alert.Scale + 0.1, alert.Scale);
-        // A new five-slot array is created, so multi_devices.Length is never 0. This gate only
-        // blocks when deviceSchool is null, and only if the array was never replaced.
-        if (deviceSchool == null && multi_devices.Length == 0)
+        // The gate blocks while no route has been tracked (no bus pin in either mode) and no
+        // favourite has been notified either.
+        if (deviceSchool == null && multi_devices.All(pin => pin == null) && ExtendedMethod.listNotificationMessages.Count == 0)
         {
             await DisplayAlert("Información",
                 "Las notificaciones se activan una vez que realice un seguimiento en tiempo real.", "OK");

@@ -15,25 +15,28 @@ public partial class viewImg : ContentView
         set 
         {
             source = value;
-            if (!ImageExists(source))
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
-                ImgMedicament.Scale = 0.5;
-                ImgMedicament.Aspect = Aspect.AspectFit;
-                ImgMedicament.Source = "colinasomostodocolor.png";
-            }
-            else
-            {
-                ImgMedicament.Scale = 0.8;
-                ImgMedicament.Aspect = Aspect.AspectFill;
-                ImgMedicament.Source = source;
-            }
+                if (!await ImageExists(source))
+                {
+                    ImgMedicament.Scale = 0.5;
+                    ImgMedicament.Aspect = Aspect.AspectFit;
+                    ImgMedicament.Source = "colinasomostodocolor.png";
+                }
+                else
+                {
+                    ImgMedicament.Scale = 0.8;
+                    ImgMedicament.Aspect = Aspect.AspectFill;
+                    ImgMedicament.Source = source;
+                }
+            });
         }
     }
     
-    private bool ImageExists(string uri)
+    private async Task<bool> ImageExists(string uri)
     {
         bool result = false;
-        MainThread.BeginInvokeOnMainThread(async ()=>{
+        await MainThread.InvokeOnMainThreadAsync(async ()=>{
             try
             {
                 using HttpClient client = new HttpClient();

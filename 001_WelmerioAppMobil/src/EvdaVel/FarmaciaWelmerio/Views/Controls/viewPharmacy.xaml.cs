@@ -23,35 +23,43 @@ public partial class viewPharmacy : Grid
     private async Task GetPharmacy()
     {
         UserDialogs.Instance.ShowLoading("Cargando Localización de las Farmacias Comunales.",MaskType.Clear);
-        await Task.Run(async () => {
-            await endPoint.GetLocationPharmacy();
-            MainThread.BeginInvokeOnMainThread(async () => {
-                Pin pinOne = new Pin
-                {
-                    Position = new Position(-33.184056339644705, -70.65358501167545),
-                    Label = "Farmacia Comunal Norte",
-                    Icon = BitmapDescriptorFactory.FromView(() => new ContentView { WidthRequest = 260, HeightRequest = 95, Margin = new Thickness(0, 0, 0, 0), VerticalOptions = LayoutOptions.End, Content = new viewPinMap("Norte", "Calle Uno 123, \nParadero 10", "pharmacy_map.png", 1) }),
-                };
-                Pin pinTwo = new Pin
-                {
-                    Position = new Position(-33.206071866894234, -70.67042519413775),
-                    Label = "Farmacia Comunal Welmerio",
-                    Icon = BitmapDescriptorFactory.FromView(() => new ContentView { WidthRequest = 260, HeightRequest = 95, Margin = new Thickness(0, 0, 0, 0), VerticalOptions = LayoutOptions.End, Content = new viewPinMap("Welmerio", "Calle Dos 456", "pharmacy_map.png", 1) }),
-                };
-                Pin pinThree = new Pin
-                {
-                    Position = new Position(-33.28714596651116, -70.69998930371963),
-                    Label = "Farmacia Comunal Sur",
-                    Icon = BitmapDescriptorFactory.FromView(() => new ContentView { WidthRequest = 260, HeightRequest = 95, Margin = new Thickness(0, 0, 0, 0), VerticalOptions = LayoutOptions.End, Content = new viewPinMap("Sur", "(Avda. Tres #789), Edif. Central Local 01A", "pharmacy_map.png", 1) }),
-                };
+        try
+        {
+            await Task.Run(async () => {
+                await endPoint.GetLocationPharmacy();
+                MainThread.BeginInvokeOnMainThread(async () => {
+                    Pin pinOne = new Pin
+                    {
+                        Position = new Position(-33.184056339644705, -70.65358501167545),
+                        Label = "Farmacia Comunal Norte",
+                        Icon = BitmapDescriptorFactory.FromView(() => new ContentView { WidthRequest = 260, HeightRequest = 95, Margin = new Thickness(0, 0, 0, 0), VerticalOptions = LayoutOptions.End, Content = new viewPinMap("Norte", "Calle Uno 123, \nParadero 10", "pharmacy_map.png", 1) }),
+                    };
+                    Pin pinTwo = new Pin
+                    {
+                        Position = new Position(-33.206071866894234, -70.67042519413775),
+                        Label = "Farmacia Comunal Welmerio",
+                        Icon = BitmapDescriptorFactory.FromView(() => new ContentView { WidthRequest = 260, HeightRequest = 95, Margin = new Thickness(0, 0, 0, 0), VerticalOptions = LayoutOptions.End, Content = new viewPinMap("Welmerio", "Calle Dos 456", "pharmacy_map.png", 1) }),
+                    };
+                    Pin pinThree = new Pin
+                    {
+                        Position = new Position(-33.28714596651116, -70.69998930371963),
+                        Label = "Farmacia Comunal Sur",
+                        Icon = BitmapDescriptorFactory.FromView(() => new ContentView { WidthRequest = 260, HeightRequest = 95, Margin = new Thickness(0, 0, 0, 0), VerticalOptions = LayoutOptions.End, Content = new viewPinMap("Sur", "(Avda. Tres #789), Edif. Central Local 01A", "pharmacy_map.png", 1) }),
+                    };
 
-                map.Pins.Add(pinOne);
-                map.Pins.Add(pinTwo);
-                map.Pins.Add(pinThree);
+                    map.Pins.Add(pinOne);
+                    map.Pins.Add(pinTwo);
+                    map.Pins.Add(pinThree);
 
-                UserDialogs.Instance.HideLoading();
+                    UserDialogs.Instance.HideLoading();
+                });
             });
-        });
+        }
+        catch (Exception)
+        {
+            UserDialogs.Instance.HideLoading();
+            await Application.Current.MainPage.DisplayAlert("Problema de Conexión", "Parece que no estás conectado a internet. Por favor, verifica tu conexión y vuelve a intentarlo.", "OK");
+        }
     }
 
     private void AddCircleToMap(Position position, float radius)
