@@ -7,9 +7,7 @@ public class FarmaciaTests(ServerFixture server) : IClassFixture<ServerFixture>
 {
     private static async Task<Phone> OpenFarmacia()
     {
-        var phone = Phone.Start();
-        await phone.WaitFor("== pagePopupInfo");
-        await phone.Do("tap BtnClose");
+        var phone = await PhoneExtensions.StartAtTheMenu();
         await phone.Do("tap ImgFarmacia");
         await phone.Do("tap btnApp");
         await phone.WaitFor("GALLETAS SIN AZUCAR");
@@ -71,9 +69,7 @@ public class FarmaciaTests(ServerFixture server) : IClassFixture<ServerFixture>
     [Fact]
     public async Task OnAFailingServer_EachLoadSaysConnectionProblem_AndTheOffersLoadOnReturn()
     {
-        var phone = Phone.Start();
-        await phone.WaitFor("== pagePopupInfo");
-        await phone.Do("tap BtnClose");
+        var phone = await PhoneExtensions.StartAtTheMenu();
         await phone.Do("tap ImgFarmacia");
         var url = Environment.GetEnvironmentVariable("PHARMACY_API_URL");
         Environment.SetEnvironmentVariable("PHARMACY_API_URL", "http://127.0.0.1:9/");
@@ -157,9 +153,7 @@ public class FarmaciaTests(ServerFixture server) : IClassFixture<ServerFixture>
     [Fact]
     public async Task Kiosk_ListsEverything_SearchesAndOpensProducts()
     {
-        var phone = Phone.Start();
-        await phone.WaitFor("== pagePopupInfo");
-        await phone.Do("tap BtnClose");
+        var phone = await PhoneExtensions.StartAtTheMenu();
         await phone.Do("route MainPharmacyTotem");
         var screen = await phone.WaitFor("Total Productos Seleccionados (30)");
         Assert.Contains("List[CollectionViewData] 5 elementos", screen);

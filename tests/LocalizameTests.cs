@@ -13,9 +13,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
 {
     private static async Task<Phone> OpenLocalizame()
     {
-        var phone = Phone.Start();
-        await phone.WaitFor("== pagePopupInfo");
-        await phone.Do("tap BtnClose");
+        var phone = await PhoneExtensions.StartAtTheMenu();
         await phone.Do("tap btnApp");
         arrival = await phone.WaitFor("bus_universitario");
         return phone;
@@ -69,9 +67,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
         server.Edit(data => data["readings"] = new JsonArray());
         try
         {
-            var phone = Phone.Start();
-            await phone.WaitFor("== pagePopupInfo");
-            await phone.Do("tap BtnClose");
+            var phone = await PhoneExtensions.StartAtTheMenu();
             await phone.Do("tap btnApp");
             var screen = await phone.WaitFor("Servicios Completados");
             Assert.True(screen.Contains("[alerta] Servicios Completados: No hay servicios de rutas programadas para este Horario."), screen);
@@ -86,9 +82,7 @@ public class LocalizameTests(ServerFixture server) : IClassFixture<ServerFixture
     [Fact]
     public async Task OnAFailingServer_TheBusesAndTheRouteSayConnectionProblem()
     {
-        var phone = Phone.Start();
-        await phone.WaitFor("== pagePopupInfo");
-        await phone.Do("tap BtnClose");
+        var phone = await PhoneExtensions.StartAtTheMenu();
         var url = Environment.GetEnvironmentVariable("LOCALIZATION_API_URL");
         Environment.SetEnvironmentVariable("LOCALIZATION_API_URL", "http://127.0.0.1:9/");
         try

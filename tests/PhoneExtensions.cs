@@ -5,6 +5,17 @@ namespace Welmerio.Tests;
 public static class PhoneExtensions
 {
     /// <summary>
+    /// Starts the app and closes the info popup that the menu opens with.
+    /// </summary>
+    public static async Task<Phone> StartAtTheMenu()
+    {
+        var phone = Phone.Start();
+        await phone.WaitFor("== pagePopupInfo");
+        await phone.Do("tap BtnClose");
+        return phone;
+    }
+
+    /// <summary>
     /// Runs the command, then waits (5 s at most) until the screen shows the text, or no longer
     /// shows it.
     /// </summary>

@@ -77,9 +77,7 @@ public class StartTests(ServerFixture server) : IClassFixture<ServerFixture>
     [Fact]
     public async Task PageInfo_RemembersTheSwitchInExitInfo()
     {
-        var phone = Phone.Start();
-        await phone.WaitFor("== pagePopupInfo");
-        await phone.Do("tap BtnClose");
+        var phone = await PhoneExtensions.StartAtTheMenu();
         var screen = await phone.Do("route pageInfo");
         Assert.Contains("== pageInfo", screen);
 
