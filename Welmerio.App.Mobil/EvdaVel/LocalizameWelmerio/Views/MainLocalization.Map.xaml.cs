@@ -14,7 +14,7 @@ public partial class MainLocalization : ContentPage
         map.UiSettings.ZoomControlsEnabled = false;
         map.UiSettings.ZoomGesturesEnabled = true;
         map.IsTrafficEnabled = true;
-        map.MapStyle = MapStyle.FromJson(ExtendedMethod.GetMap(3));
+        map.MapStyle = MapStyle.FromJson(ExtendedMethod.GetMap(TypeMap.Uber));
         map.CameraIdled += Map_CameraIdled;
     }
     void InitializePinsAndRoutes()
@@ -100,10 +100,7 @@ public partial class MainLocalization : ContentPage
         {
             await ExtendedMethod.effect(button, button.Scale + 0.2, button.Scale);
 
-            var item = button.BindingContext;
-            var data = item as RoutesWhereabouts;
-
-            if (data != null)
+            if (button.BindingContext is RoutesWhereabouts data)
             {
                 // The icon file name is the only mute state read here; a source that is not one of
                 // these two files leaves the stops unchanged.

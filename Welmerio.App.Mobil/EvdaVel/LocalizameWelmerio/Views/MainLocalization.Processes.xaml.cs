@@ -20,7 +20,7 @@ public partial class MainLocalization
     #region - Methods
     #region - Processes
 
-    #region - Process Get Position Single Route
+    #region - Process Get Position Multi Route
     private async Task process_get_multi_position()
     {
         try
@@ -358,8 +358,7 @@ public partial class MainLocalization
             // started again for updates to resume.
             if (await ExtendedMethod.IsButtonLocationEnabled())
             {
-                var task_GetLocation = await ExtendedMethod.GetCurrentLocation();
-                MyLocation = task_GetLocation;
+                MyLocation = await ExtendedMethod.GetCurrentLocation();
 
                 // The three circles and the user pin always move together, so the accuracy rings
                 // stay centred on the user.
@@ -438,10 +437,9 @@ public partial class MainLocalization
     #region - Repository
     private async Task InitialRepository()
     {
-        var FilterRepositories = App.WhereRepository.GetItems();
         // Routes are rebuilt only when at least one saved stop exists. With no stops,
         // routePlanningsRepository keeps whatever it held before.
-        if (FilterRepositories.Count > 0)
+        if (App.WhereRepository.GetItems().Count > 0)
         {
             var repositories = App.RouteRepository.GetItems();
             var listWhereabouts = App.WhereRepository.GetItems();
@@ -449,7 +447,7 @@ public partial class MainLocalization
             routePlanningsRepository.CollectionChanged += Repository_CollectionChanged;
             foreach (var repository in repositories)
             {
-                RoutesWhereabouts routeA = new()
+                RoutesWhereabouts route = new()
                 {
                     RoutesPlanning = new RoutesPlanning
                     {
@@ -485,10 +483,10 @@ public partial class MainLocalization
                         latitude = w.latitude,
                         longitude = w.longitude,
                     };
-                    routeA.Whereabouts.Add(where);
+                    route.Whereabouts.Add(where);
                 });
 
-                routePlanningsRepository.Add(routeA);
+                routePlanningsRepository.Add(route);
             }
 
             CollectionViewRepository.ItemsSource = routePlanningsRepository;
@@ -513,18 +511,18 @@ public partial class MainLocalization
 
     private async Task UpdateRepository(RoutesWhereabouts route, WhereaboutsWhitCodeRoute where)
     {
-        var repui = App.WhereRepository.GetItems();
-        var rexui = App.RouteRepository.GetItems();
+        var savedWhereabouts = App.WhereRepository.GetItems();
+        var savedRoutes = App.RouteRepository.GetItems();
         // The check runs before saving, so a count of 10 still allows an 11th stop. The limit
         // counts stops, not routes.
-        if (repui.Count <= 10)
+        if (savedWhereabouts.Count <= 10)
         {
 
             // A route record is written only the first time one of its stops is saved, so each
             // code_route has one route row.
-            if (rexui.Count(x => x.code_route == route.RoutesPlanning.code_route) == 0)
+            if (savedRoutes.Count(x => x.code_route == route.RoutesPlanning.code_route) == 0)
             {
-                var listRexui = new RoutesPlanningRepository
+                App.RouteRepository.SaveItem(new RoutesPlanningRepository
                 {
                     code_route = route.RoutesPlanning.code_route,
                     name = route.RoutesPlanning.name,
@@ -543,15 +541,14 @@ public partial class MainLocalization
                     scheduler = route.RoutesPlanning.scheduler,
                     type_entity = route.RoutesPlanning.type_entity,
                     scheduler_type = route.RoutesPlanning.scheduler_type,
-                };
-                App.RouteRepository.SaveItem(listRexui);
+                });
             }
 
             // A stop is identified by both id_whereabouts and code_route. Saving the same pair
             // twice stores nothing new, but the confirmation is still shown.
-            if (repui.Count(y => y.id_whereabouts == where.id_whereabouts && y.code_route == where.code_route) == 0)
+            if (savedWhereabouts.Count(y => y.id_whereabouts == where.id_whereabouts && y.code_route == where.code_route) == 0)
             {
-                var listRepui = new WhereaboutsRepository
+                App.WhereRepository.SaveItem(new WhereaboutsRepository
                 {
                     id_whereabouts = where.id_whereabouts,
                     name = where.name,
@@ -559,9 +556,7 @@ public partial class MainLocalization
                     code_route = where.code_route,
                     latitude = where.latitude,
                     longitude = where.longitude
-                };
-
-                App.WhereRepository.SaveItem(listRepui);
+                });
             }
             await DisplayAlert("Guardado en Favoritos", "Notificará cuando el móvil se encuentre en el paradero.", "Aceptar");
             return;
@@ -577,9 +572,9 @@ public partial class MainLocalization
             UserDialogs.Instance.ShowLoading("Actualizando Favoritos", MaskType.None);
             // The stop is looked up by route code and stop id. DeleteItem is called before the
             // null check, so a missing match reaches DeleteItem as null.
-            var whD = App.WhereRepository.GetItems().FirstOrDefault(w => w.code_route == where.code_route && w.id_whereabouts == where.id_whereabouts);
-            App.WhereRepository.DeleteItem(whD!);
-            if (whD is not null)
+            var stored = App.WhereRepository.GetItems().FirstOrDefault(w => w.code_route == where.code_route && w.id_whereabouts == where.id_whereabouts);
+            App.WhereRepository.DeleteItem(stored!);
+            if (stored is not null)
             {
                 if (routePlannings.Count > 0)
                 {
@@ -587,8 +582,8 @@ public partial class MainLocalization
                     // Clearing the saved flag on the live route and then resetting ItemsSource to
                     // null forces the list to redraw, because assigning the same collection again
                     // would not refresh it.
-                    routePlannings.FirstOrDefault(w => w.RoutesPlanning.code_route == whD.code_route)?
-                        .UpdateWhereAboutsSave(whD.code_route, whD.id_whereabouts, false);
+                    routePlannings.FirstOrDefault(w => w.RoutesPlanning.code_route == stored.code_route)?
+                        .UpdateWhereAboutsSave(stored.code_route, stored.id_whereabouts, false);
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
                         CollectionViewRoutes.ItemsSource = null;
@@ -597,9 +592,9 @@ public partial class MainLocalization
                 }
 
                 // The route row is removed only when none of its stops remain stored.
-                if (App.WhereRepository.GetItems().Count(x => x.code_route == whD.code_route) == 0)
+                if (App.WhereRepository.GetItems().Count(x => x.code_route == stored.code_route) == 0)
                 {
-                    App.RouteRepository.DeleteItem(App.RouteRepository.GetItem(x => x.code_route == whD.code_route));
+                    App.RouteRepository.DeleteItem(App.RouteRepository.GetItem(x => x.code_route == stored.code_route));
                     await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.Remove(route));
                 }
                 else
@@ -607,11 +602,11 @@ public partial class MainLocalization
                     // The in-memory copy is trimmed to match the store, on the UI thread since the
                     // favourites sheet shows it. If that empties the route, the route is dropped
                     // here too.
-                    await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)?.DeleteWhereAbouts(whD.code_route, whD.id_whereabouts));
-                    if (routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)?.Whereabouts.Count == 0)
+                    await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == stored.code_route)?.DeleteWhereAbouts(stored.code_route, stored.id_whereabouts));
+                    if (routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == stored.code_route)?.Whereabouts.Count == 0)
                     {
-                        App.RouteRepository.DeleteItem(App.RouteRepository.GetItem(x => x.code_route == whD.code_route));
-                        await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.Remove(routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == whD.code_route)!));
+                        App.RouteRepository.DeleteItem(App.RouteRepository.GetItem(x => x.code_route == stored.code_route));
+                        await MainThread.InvokeOnMainThreadAsync(() => routePlanningsRepository.Remove(routePlanningsRepository.FirstOrDefault(r => r.RoutesPlanning.code_route == stored.code_route)!));
                     }
                 }
             }

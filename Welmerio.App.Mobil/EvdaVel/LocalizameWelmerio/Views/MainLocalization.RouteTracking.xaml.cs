@@ -17,7 +17,7 @@ namespace Welmerio.App.Mobil.EvdaVel.LocalizameWelmerio.Views;
 
 public partial class MainLocalization : ContentPage
 {
-    #region Circle
+    #region Pin Animation
 
     /// <summary>
     /// Each call cancels the animation still running on a previous call, so only the latest target
@@ -32,7 +32,6 @@ public partial class MainLocalization : ContentPage
         var token = animationTokenSource.Token;
 
         var start = pin.Position;
-        var end = newPosition;
 
         for (var t = 0.0; t < 1.0; t += 0.007)
         {
@@ -41,7 +40,7 @@ public partial class MainLocalization : ContentPage
                 return;
             }
 
-            pin.Position = Interpolate(start, end, t);
+            pin.Position = Interpolate(start, newPosition, t);
             await Task.Delay(duration / 100);
         }
 
@@ -117,9 +116,7 @@ public partial class MainLocalization : ContentPage
     {
         if (sender is ImageButton button)
         {
-            var notificationActivePopup = new NotificationActivePopup();
-
-            var result = await Navigation.ShowPopupAsync<bool>(notificationActivePopup);
+            await Navigation.ShowPopupAsync<bool>(new NotificationActivePopup());
         }
     }
 
@@ -234,12 +231,11 @@ public partial class MainLocalization : ContentPage
             // ItemsSource does not fire route selection; it is attached again once rebound.
             CollectionViewRoutes.SelectionChanged -= OnCollectionViewSelectionChangedRoutes;
 
-            var roLisWhere = App.WhereRepository.GetItems();
+            var savedWhereabouts = App.WhereRepository.GetItems();
 
             var routePlanning = routePlannings[0].RoutesPlanning;
             device = await ApiRest.GetPosition(routePlanning.id_device);
-            var ix = await ApiRest.GetAllWhereAboutsRouteMulti(routePlannings);
-            routePlannings = new ObservableCollection<RoutesWhereabouts>(ix);
+            routePlannings = new ObservableCollection<RoutesWhereabouts>(await ApiRest.GetAllWhereAboutsRouteMulti(routePlannings));
 
             MainThread.BeginInvokeOnMainThread(async () =>
             {
@@ -275,7 +271,7 @@ public partial class MainLocalization : ContentPage
 
                         // A stop counts as saved only when exactly one stored row matches its
                         // route code and stop id.
-                        wh.save = roLisWhere.Count(x =>
+                        wh.save = savedWhereabouts.Count(x =>
                             x.code_route == wh.code_route && x.id_whereabouts == wh.id_whereabouts) == 1;
 
                         var pinMarker = new Pin
@@ -463,7 +459,7 @@ public partial class MainLocalization : ContentPage
                 foreach (var item in data)
                 {
                     // The distance is sent as whole metres in text, for example "123".
-                    await SendNotification((item.Distance).ToString("0"), item.Name, item.Patent, item.Idwh, item.Origin);
+                    await SendNotification(item.Distance.ToString("0"), item.Name, item.Patent, item.Idwh, item.Origin);
                 }
             }
         }
@@ -478,10 +474,9 @@ public partial class MainLocalization : ContentPage
         {
             CollectionViewRoutes.SelectionChanged -= OnCollectionViewSelectionChangedRoutes;
 
-            var roLisWhere = App.WhereRepository.GetItems();
+            var savedWhereabouts = App.WhereRepository.GetItems();
 
-            var ix = await ApiRest.GetAllWhereAboutsRouteMulti(routePlannings);
-            routePlannings = new ObservableCollection<RoutesWhereabouts>(ix);
+            routePlannings = new ObservableCollection<RoutesWhereabouts>(await ApiRest.GetAllWhereAboutsRouteMulti(routePlannings));
 
             // The camera is set straight away, without animation, before the pins are rebuilt.
             await map.MoveCamera(CameraUpdateFactory.NewCameraPosition(new CameraPosition(
@@ -537,7 +532,7 @@ public partial class MainLocalization : ContentPage
 
                         wh.active = true;
 
-                        wh.save = roLisWhere.Count(x =>
+                        wh.save = savedWhereabouts.Count(x =>
                             x.code_route == wh.code_route && x.id_whereabouts == wh.id_whereabouts) == 1;
 
 

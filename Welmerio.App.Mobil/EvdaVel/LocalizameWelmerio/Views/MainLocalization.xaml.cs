@@ -362,8 +362,7 @@ public partial class MainLocalization : ContentPage
             return;
         }
 
-        pagePopupNotifications DataS = new pagePopupNotifications();
-        await this.ShowPopupAsync(DataS);
+        await this.ShowPopupAsync(new pagePopupNotifications());
     }
 
     private async void Theme_OnClicked(object sender, EventArgs e)
@@ -374,7 +373,7 @@ public partial class MainLocalization : ContentPage
         // the "style" query.
         idxmap++;
         map.MapStyle = MapStyle.FromJson(ExtendedMethod.GetMap(idxmap));
-        if (idxmap == 3) idxmap = 0;
+        if (idxmap == TypeMap.Uber) idxmap = 0;
     }
 
     private async void Search_OnClicked(object sender, EventArgs e)
@@ -591,9 +590,8 @@ public partial class MainLocalization : ContentPage
         // CurrentSelection becomes empty when SelectedItem is reset below. The handler is detached
         // during the reset so it does not index an empty list.
         var selectedItems = e.CurrentSelection.Cast<RoutesPlanning>().ToList();
-        pagePopupWhereAbouts dataS = new pagePopupWhereAbouts(selectedItems[0].id_route, selectedItems[0].id_entity,
-            selectedItems[0].id_device);
-        await this.ShowPopupAsync(dataS);
+        await this.ShowPopupAsync(new pagePopupWhereAbouts(selectedItems[0].id_route, selectedItems[0].id_entity,
+            selectedItems[0].id_device));
         CollectionViewRoutes.SelectionChanged -= OnCollectionViewSelectionChangedRoutes;
         CollectionViewRoutes.SelectedItem = null;
         CollectionViewRoutes.SelectionChanged += OnCollectionViewSelectionChangedRoutes;
