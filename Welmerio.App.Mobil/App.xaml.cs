@@ -24,7 +24,7 @@ public partial class App : Application
     /// All three arguments come from the singletons registered in MauiProgram; the repositories are
     /// typed nullable, so callers of the static properties must allow for null.
     /// </summary>
-    public App(dbRepository<RoutesPlanningRepository>? _RouteRepository, dbRepository<WhereaboutsRepository>? _WhereRepository, ISpeechToText speechToText)
+    public App(dbRepository<RoutesPlanningRepository>? routeRepository, dbRepository<WhereaboutsRepository>? whereRepository, ISpeechToText speechToText)
     {
         InitializeComponent();
 
@@ -33,9 +33,9 @@ public partial class App : Application
 
         speechToTextService = speechToText;
 
-        RouteRepository = _RouteRepository;
+        RouteRepository = routeRepository;
 
-        WhereRepository = _WhereRepository;
+        WhereRepository = whereRepository;
 
         MainPage = new AppShell();
     }
@@ -44,12 +44,12 @@ public partial class App : Application
 
     protected override Window CreateWindow(IActivationState? activationState)
     {
-        var wds = base.CreateWindow(activationState);
-        wds.Destroying += Wds_Destroying;
-        return wds;
+        var window = base.CreateWindow(activationState);
+        window.Destroying += Window_Destroying;
+        return window;
     }
 
-    private void Wds_Destroying(object sender, EventArgs e)
+    private void Window_Destroying(object sender, EventArgs e)
     {
         Task.Run(async () =>
         {

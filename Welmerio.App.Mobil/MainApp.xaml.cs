@@ -211,16 +211,14 @@ public partial class MainApp : ContentPage
             case 1:
                 // Pages are built with new here, not resolved from the singleton registrations, so
                 // each tap gets a fresh instance.
-                MainLocalization path1 = new MainLocalization();
-                await Shell.Current.Navigation.PushAsync(path1);
+                await Shell.Current.Navigation.PushAsync(new MainLocalization());
                 break;
 
             case 2:
                 // MainPharmacy needs the speech service, taken from the App instance that received
                 // it by injection.
                 var speechToText = ((App)App.Current!).GetSpeechToTextService();
-                MainPharmacy path2 = new MainPharmacy(speechToText);
-                await Shell.Current.Navigation.PushAsync(path2);
+                await Shell.Current.Navigation.PushAsync(new MainPharmacy(speechToText));
                 break;
 
             case 3:

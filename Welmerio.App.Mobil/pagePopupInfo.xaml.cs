@@ -110,8 +110,7 @@ namespace Welmerio.App.Mobil
         {
             await Task.Run(async () =>
             {
-                var info = await endPoint.GetInfo();
-                var sourceInfo = info;
+                var sourceInfo = await endPoint.GetInfo();
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
                     foreach (var url in sourceInfo)

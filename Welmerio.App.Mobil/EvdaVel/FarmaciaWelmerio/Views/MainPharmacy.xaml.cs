@@ -75,10 +75,7 @@ public partial class MainPharmacy : ContentPage
    {
        if (GridMain.Height > 0)
        {
-           var containerHeight = GridMain.Height;
-           var h = 200; 
-           
-           var sheetHeight = (containerHeight - h);
+           var sheetHeight = GridMain.Height - 200;
            
            SheeListProducts.SheetHeight =  sheetHeight-20;
            SheePharmacy.SheetHeight = sheetHeight;
@@ -106,8 +103,7 @@ public partial class MainPharmacy : ContentPage
                 await SheePharmacy.CloseBottomSheet();
                 await Task.Run(async () =>
                 {
-                    var products = await endPoint.GetAllProductsOfffers();
-                    var sourceProducts = products;
+                    var sourceProducts = await endPoint.GetAllProductsOfffers();
                     MainThread.BeginInvokeOnMainThread(async () =>
                     {
                         LoadOffers(sourceProducts);
@@ -157,8 +153,7 @@ public partial class MainPharmacy : ContentPage
 
     private async Task process_get_products()
     {
-        var products = await endPoint.GetAllProductsOfffers();
-        var sourceProducts = products;
+        var sourceProducts = await endPoint.GetAllProductsOfffers();
         MainThread.BeginInvokeOnMainThread(() =>
         {
             LoadOffers(sourceProducts);
@@ -214,28 +209,24 @@ public partial class MainPharmacy : ContentPage
                 if (section_A == 1)
                 {
                     section_A = 2;
-                    var photos = "https://pharmacy-photos.example/appfarma/storephotos/sectionA/info1.jpg";
-                    ImgSectionA.Source = new UriImageSource {Uri = new Uri(photos), CachingEnabled = false};
+                    ImgSectionA.Source = new UriImageSource {Uri = new Uri("https://pharmacy-photos.example/appfarma/storephotos/sectionA/info1.jpg"), CachingEnabled = false};
                 }
                 else if(section_A == 2)
                 {
                     section_A = 3;
-                    var photos = "https://pharmacy-photos.example/appfarma/storephotos/sectionA/info2.jpg";
-                    ImgSectionA.Source = new UriImageSource {Uri = new Uri(photos), CachingEnabled = false};
+                    ImgSectionA.Source = new UriImageSource {Uri = new Uri("https://pharmacy-photos.example/appfarma/storephotos/sectionA/info2.jpg"), CachingEnabled = false};
                 }
                
                 else if(section_A == 3)
                 {
                     section_A = 4;
-                    var photos = "https://pharmacy-photos.example/appfarma/storephotos/sectionA/info3.jpg";
-                    ImgSectionA.Source = new UriImageSource {Uri = new Uri(photos), CachingEnabled = false};
+                    ImgSectionA.Source = new UriImageSource {Uri = new Uri("https://pharmacy-photos.example/appfarma/storephotos/sectionA/info3.jpg"), CachingEnabled = false};
                 }
 
                  else if(section_A == 4)
                 {
                     section_A = 1;
-                    var photos = "https://pharmacy-photos.example/appfarma/storephotos/sectionA/info4.jpg";
-                    ImgSectionA.Source = new UriImageSource {Uri = new Uri(photos), CachingEnabled = false};
+                    ImgSectionA.Source = new UriImageSource {Uri = new Uri("https://pharmacy-photos.example/appfarma/storephotos/sectionA/info4.jpg"), CachingEnabled = false};
                 }
                 await ImgSectionA.FadeTo(1,250);
             });
@@ -308,8 +299,7 @@ public partial class MainPharmacy : ContentPage
 
     private async Task GetNearbyPharmacy()
     {
-        var location = await GetCurrentLocation();
-        var myLocalitation = location;
+        var myLocalitation = await GetCurrentLocation();
         MainThread.BeginInvokeOnMainThread(() =>
         {
             if (myLocalitation != null)
@@ -319,8 +309,7 @@ public partial class MainPharmacy : ContentPage
                 var farmacia_Esmeralda = new Location(latitude: -33.206071866894234, longitude: -70.67042519413775);
                 var distance_welmerio = Math.Round(l.CalculateDistance(farmacia_Welmerio, DistanceUnits.Kilometers) ,2);
                 var distance_esmeralda = Math.Round(l.CalculateDistance(farmacia_Esmeralda, DistanceUnits.Kilometers), 2);
-                var and_pharmacy = distance_welmerio < distance_esmeralda ? "Comunal Welmerio" : "Comunal Esmeralda";
-                NameNearbyPharmacy.Text = and_pharmacy;
+                NameNearbyPharmacy.Text = distance_welmerio < distance_esmeralda ? "Comunal Welmerio" : "Comunal Esmeralda";
             }
             else
             {
@@ -773,8 +762,7 @@ public partial class MainPharmacy : ContentPage
         var button = sender as Button;
         if (button != null)
         {
-            var bindingContext = button.BindingContext;
-            if (bindingContext is Products product)
+            if (button.BindingContext is Products product)
             {
                 var Img = FindByNameInParent<Image>(FindParentOfType<StackLayout>(button), "ImgProduct");
                 await ExtendedMethod.effect(Img, Img.Scale + 0.2, Img.Scale);
