@@ -233,8 +233,7 @@ public partial class MainLocalization : ContentPage
 
             var savedWhereabouts = App.WhereRepository.GetItems();
 
-            var routePlanning = routePlannings[0].RoutesPlanning;
-            device = await ApiRest.GetPosition(routePlanning.id_device);
+            device = await ApiRest.GetPosition(routePlannings[0].RoutesPlanning.id_device);
             routePlannings = new ObservableCollection<RoutesWhereabouts>(await ApiRest.GetAllWhereAboutsRouteMulti(routePlannings));
 
             MainThread.BeginInvokeOnMainThread(async () =>
